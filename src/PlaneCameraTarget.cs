@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// A marker component with no behaviour of its own.
+/// </summary>
+public class PlaneCameraTarget : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+using HutongGames.PlayMaker;
+
+[ActionCategory("Tail Drift")]
+public class PlaneSelectBlockInput : FsmStateAction {
+
+	/// <summary>
+	/// Blocks global input and the controller's own flag on entry and releases both on exit. When
+	/// no controller exists, only the global block applies.
+	/// </summary>
+	public override void OnEnter ()
+	{
+		var uiController = FindObjectOfType<PlaneSelectController>();
+		ControlManager.BlockInput();
+		if(uiController != null)
+			FindObjectOfType<PlaneSelectController>().blockInput = true;
+		Finish();
+	}
+	
+	public override void OnExit() {
+		ControlManager.ReleaseInput();
+		var uiController = FindObjectOfType<PlaneSelectController>();
+		if(uiController != null)
+			FindObjectOfType<PlaneSelectController>().blockInput = false;
+	}
+}

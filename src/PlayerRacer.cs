@@ -1,0 +1,6 @@
+/// <summary>
+/// Racer subclass with no added behaviour.
+/// </summary>
+public class PlayerRacer : Racer
+{
+}

@@ -1,0 +1,67 @@
+using UnityEngine;
+
+public class TapControls : PlayerControls
+{
+    bool leftPressed;
+    bool rightPressed;
+
+    private void OnSteerLeft(bool pressed)
+    {
+        // Input is ignored while inactive, so a release that happens then is lost and the key can
+        // stay pressed.
+        if (player && this.gameObject.activeInHierarchy)
+        {
+            if (pressed)
+            {
+                leftPressed = true;
+            }
+            else
+            {
+                leftPressed = false;
+            }
+        }
+    }
+
+    private void OnSteerRight(bool pressed)
+    {
+        if (player && this.gameObject.activeInHierarchy)
+        {
+            if (pressed)
+            {
+                rightPressed = true;
+            }
+            else
+            {
+                rightPressed = false;
+            }
+        }
+    }
+
+    private void OnTurbo()
+    {
+        if (this.gameObject.activeInHierarchy)
+        {
+        }
+    }
+
+    protected override void UpdateInput()
+    {
+        // Holding both sides cancels out to straight ahead.
+        if (leftPressed && rightPressed)
+        {
+            inputSteer = 0;
+        }
+        else if (leftPressed)
+        {
+            inputSteer = -1;
+        }
+        else if (rightPressed)
+        {
+            inputSteer = 1;
+        }
+        else
+        {
+            inputSteer = 0;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class TrackPositionHelper : MonoBehaviour {
+
+    void Awake()
+    {
+        Destroy(this);
+    }
+}
