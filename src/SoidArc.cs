@@ -214,7 +214,7 @@ public class SoidArc : TrackSurface
 					vertices.Add(new Vertex(vertexPosition, direction, uvTBN));
 					break;
 				case UVChannels.FirstAndSecond:
-					vertices.Add(new Vertex(vertexPosition, direction, uvMap[0].MapToRect(uvTBN), uvMap[1].MapToRect(uvTBN)));
+					vertices.Add(new Vertex(vertexPosition, direction, uvMap[0].MapToRect(uvTBN), uvMap[1].MapToRect(uvTBN), false));
 					break;
 				case UVChannels.FirstAndLightmap:
 					vertices.Add(new Vertex(vertexPosition, direction, uvMap[0].MapToRect(uvTBN), uvMap[2].MapToRect(uvTBN), true));

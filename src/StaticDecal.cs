@@ -79,7 +79,7 @@ public class StaticDecal : MonoBehaviour {
         foreach(Collider collider in colliders)
         {
             //Get all the chunks involved
-            List<MeshFilter> filters = collider.FindComponents<MeshFilter>();
+            List<MeshFilter> filters = collider.FindComponents<MeshFilter>(AMExtensions.SearchMode.Shallow);
 
             foreach(MeshFilter filter in filters)
             {

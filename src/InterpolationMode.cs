@@ -1,0 +1,8 @@
+/// <summary>
+/// Easing used by MathUtility.Interpolate.
+/// </summary>
+public enum InterpolationMode
+{
+	Linear,
+	Smooth
+}
