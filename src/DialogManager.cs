@@ -34,6 +34,9 @@ public class DialogManager : MonoBehaviour {
 		UIMenuRoot.Get(Instance.parentUI).OpenModal(Instance.GetComponent<UIMenuController>().type, false);
 	}
 
+	// Parameterless form, so Dismiss can be passed where a System.Action is wanted.
+	public static void Dismiss() { Dismiss(false); }
+
 	public static void Dismiss(bool immediate = false) {
 		Debug.Log("Dismissing modal dialog");
 		UIMenuRoot.Get(Instance.parentUI).CloseModal(immediate);

@@ -11,17 +11,17 @@ public class PlaneSelectBlockInput : FsmStateAction {
 	/// </summary>
 	public override void OnEnter ()
 	{
-		var uiController = FindObjectOfType<PlaneSelectController>();
+		var uiController = Object.FindObjectOfType<PlaneSelectController>();
 		ControlManager.BlockInput();
 		if(uiController != null)
-			FindObjectOfType<PlaneSelectController>().blockInput = true;
+			Object.FindObjectOfType<PlaneSelectController>().blockInput = true;
 		Finish();
 	}
 	
 	public override void OnExit() {
 		ControlManager.ReleaseInput();
-		var uiController = FindObjectOfType<PlaneSelectController>();
+		var uiController = Object.FindObjectOfType<PlaneSelectController>();
 		if(uiController != null)
-			FindObjectOfType<PlaneSelectController>().blockInput = false;
+			Object.FindObjectOfType<PlaneSelectController>().blockInput = false;
 	}
 }

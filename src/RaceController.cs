@@ -119,7 +119,7 @@ public class RaceController : MonoBehaviour {
         // Falls back to the service default so a scene started without a PlayState still has an
         // event to run.
         if (currentEvent == null) {
-            currentEvent = ServiceManager.Instance.defaultEvent;
+            currentEvent = ServiceManager.Settings.defaultEvent;
         }
         StartCoroutine(StartStateMachine());
     }

@@ -44,7 +44,7 @@ public class StarCount : MonoBehaviour
             this.count.format = "0";
         }
 
-        this.count.SetData(this.count.startValue, ProfileManager.GetStarTotal(), false);
+        this.count.SetData(ProfileManager.GetStarTotal(), this.count.startValue, false);
 
     }
 

@@ -1,0 +1,9 @@
+/// <summary>
+/// Progress of a league event, stored by value in the profile.
+/// </summary>
+public enum EventState
+{
+	Locked,
+	Unlocked,
+	Complete
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// The upgradable vehicle stats. Profile keys hold the member names, so renaming one orphans its
+/// saved upgrades.
+/// </summary>
+public enum StatType
+{
+	Acceleration,
+	Speed,
+	Handling,
+	Special
+}
