@@ -17,15 +17,10 @@ static class Program
 			if (args[i] == "--prefs" && i + 1 < args.Length)
 				prefsDir = args[++i];
 			else if (args[i] == "--vr")
-				vr = true; // the VR and Kinect build's scene list comes with its scenes' builders
+				vr = true; // the VR and Kinect build, with the headset present
 		}
 		Directory.CreateDirectory(prefsDir);
-		EngineHost.prefsPath = Path.Combine(prefsDir, "PlayerPrefs.txt");
-
-		// Placeholder: the scenes' real builders come with later issues.
-		EngineHost.RegisterScene("Splash", () => { });
-		EngineHost.SetBuildScenes("Splash");
-		EngineHost.LoadFirstScene();
+		Host.Scenes.Start(Path.Combine(prefsDir, "PlayerPrefs.txt"), vr);
 		EngineHost.Step();
 
 		string line;
@@ -101,16 +96,26 @@ static class Program
 	}
 
 	// A tap as NGUI's camera gives it: OnPress(true), hold, OnPress(false), OnClick; else the OnGUI button of that label.
+	// The name may have spaces; a trailing number is the hold time unless it is part of an object's name.
+	// An object with a collider (what a tap hits) comes first.
 	static void Tap(string[] words)
 	{
-		string name = words[1];
-		GameObject target = null;
-		foreach (var go in EngineHost.AllActiveObjects())
-			if (go.name == name) { target = go; break; }
+		string name = string.Join(" ", words, 1, words.Length - 1);
+		float hold = 0f;
+		GameObject target = Find(name);
+		bool held = target == null && words.Length > 2 && float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out hold);
+		if (held)
+		{
+			name = string.Join(" ", words, 1, words.Length - 2);
+			target = Find(name);
+		}
 		if (target != null)
 		{
 			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-			Hold(words, 2);
+			if (held)
+				EngineHost.Advance(hold);
+			else
+				EngineHost.Step();
 			if (target != null)
 			{
 				target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
@@ -125,13 +130,30 @@ static class Program
 			Console.WriteLine("Nothing to tap named " + name);
 	}
 
-	// What the screen shows: the OnGUI labels and buttons.
+	static GameObject Find(string name)
+	{
+		GameObject found = null;
+		foreach (var go in EngineHost.AllActiveObjects())
+			if (go.name == name && (found == null || (found.GetComponent<Collider>() == null && go.GetComponent<Collider>() != null)))
+				found = go;
+		return found;
+	}
+
+	// What the screen shows: the OnGUI labels and buttons, then the active NGUI labels in creation order, a label
+	// under an enabled UIButton shown as "[text]".
 	static void Screen()
 	{
 		Console.WriteLine("--- screen ---");
 		foreach (var text in EngineHost.guiLines)
 			Console.WriteLine(text);
-		// NGUI: the lead lists the active NGUI labels and buttons here.
+		foreach (var go in EngineHost.AllActiveObjects())
+			foreach (var label in go.GetComponents<UILabel>())
+			{
+				if (!label.enabled || string.IsNullOrEmpty(label.text))
+					continue;
+				var button = label.GetComponentInParent<UIButton>();
+				Console.WriteLine(button != null && button.isEnabled ? "[" + label.text + "]" : label.text);
+			}
 		Console.WriteLine("--- end ---");
 	}
 }

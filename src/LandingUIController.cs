@@ -32,6 +32,10 @@ public class LandingUIController : MonoBehaviour {
 		GlobalUI.Options();
 	}
 
+	public void OnCredits() {
+		TitleUI.Credits();
+	}
+
 	public void OnFacebook() {
 		Application.OpenURL("http://facebook.racer.example");
 		Application.Quit();

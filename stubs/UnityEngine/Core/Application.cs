@@ -47,7 +47,9 @@ namespace UnityEngine
 	}
 
 	// Level loading. A load asked for during a frame (or during another load) happens at the end of that
-	// frame; an async one at the start of the next frame; one asked for by the host happens at once.
+	// frame; one asked for between frames (a script called by the host) at the start of the next frame, as
+	// the end of the frame it was asked in; an async one at the start of the next frame; the host's
+	// EngineHost.LoadFirstScene at once. As in the engine, a script never sees its load done on return.
 	internal static class Scenes
 	{
 		sealed class Load { public string name; public bool additive; public AsyncOperation op; }
@@ -85,8 +87,6 @@ namespace UnityEngine
 			if (!Known(name))
 				return;
 			queued.Add(new Load { name = name, additive = additive, op = op });
-			if (!Engine.inFrame && !running)
-				RunLoads();
 		}
 
 		internal static AsyncOperation RequestAsync(string name, bool additive)
@@ -97,13 +97,24 @@ namespace UnityEngine
 			return op;
 		}
 
+		// Only the async loads due now: a load their scenes ask for while waking waits for the end of the frame,
+		// as any load asked for during a frame does (so the new scene's Starts run first).
 		internal static void RunAsyncLoads()
 		{
-			if (queuedAsync.Count == 0)
+			if (queuedAsync.Count == 0 || running)
 				return;
-			queued.AddRange(queuedAsync);
+			var due = new List<Load>(queuedAsync);
 			queuedAsync.Clear();
-			RunLoads();
+			running = true;
+			try
+			{
+				foreach (var load in due)
+					Perform(load);
+			}
+			finally
+			{
+				running = false;
+			}
 		}
 
 		internal static void RunLoads()

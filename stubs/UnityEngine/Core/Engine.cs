@@ -427,6 +427,8 @@ namespace UnityEngine
 
 		internal static void RunFrame()
 		{
+			// Loads asked for between frames, as at the end of the frame they were asked in.
+			Scenes.RunLoads();
 			inFrame = true;
 			try
 			{

@@ -54,7 +54,11 @@ namespace UnityEngine
 		// Level index -> name, as in the build settings.
 		public static void SetBuildScenes(params string[] names) { Scenes.buildScenes = (string[])names.Clone(); }
 
-		public static void LoadFirstScene() { Application.LoadLevel(0); }
+		public static void LoadFirstScene()
+		{
+			Application.LoadLevel(0);
+			Scenes.RunLoads();
+		}
 
 		public static void Step(int frames = 1)
 		{

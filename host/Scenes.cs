@@ -1,0 +1,109 @@
+// The build's scenes: every scene builder the game loads by name or index, the build's scene list, and the
+// start as the host runs it. The mobile build starts at Splash (index 0) and the title at 1 (TitleUI.ReturnViaEvent
+// loads 1); the VR and Kinect build starts at its bootstrap (0), then calibration (1), then the title (2).
+using UnityEngine;
+
+namespace Host
+{
+	public static class Scenes
+	{
+		public const string Title = "Title";
+
+		// From a clean engine: the PlayerPrefs file, the headset (present in the VR build), the scenes, the first scene.
+		public static void Start(string prefsPath, bool vr)
+		{
+			EngineHost.Reset();
+			EngineHost.prefsPath = prefsPath;
+			OVRDevice.HeadsetPresent = vr;
+			Register(vr);
+			EngineHost.LoadFirstScene();
+		}
+
+		public static void Register(bool vr)
+		{
+			Add("Splash", () => Splash(vr));
+			Add("TailDriftVRBootstrapScene", () => VRBootstrap(vr));
+			Add("TailDriftKinectCalibrateScene", KinectCalibrate);
+			Add(Title, TitleScenes.Title);
+			Add(MenuType.Landing.ToString(), TitleScenes.Landing);
+			Menus.Register();
+			if (vr)
+				EngineHost.SetBuildScenes("TailDriftVRBootstrapScene", "TailDriftKinectCalibrateScene", Title);
+			else
+				EngineHost.SetBuildScenes("Splash", Title);
+		}
+
+		// A scene builder that says in the log which scene it builds.
+		public static void Add(string name, System.Action build)
+		{
+			EngineHost.RegisterScene(name, () =>
+			{
+				Debug.Log("Scene " + name);
+				build();
+			});
+		}
+
+		// The splash screens fade in and out through maskAlpha, then the title loads. The services live here.
+		static void Splash(bool vr)
+		{
+			Services.Build(vr);
+			var go = Kit.Make("Splash", null, false);
+			var splash = go.AddComponent<SplashController>();
+			splash.nextScene = Title;
+			var mask = Kit.Sprite(go, "Mask").gameObject.AddComponent<TweenAlpha>();
+			mask.from = 1f;
+			mask.to = 0f;
+			mask.enabled = false;
+			splash.maskAlpha = mask;
+			splash.splashScreens = new GameObject[2];
+			for (int i = 0; i < 2; i++)
+			{
+				var screen = Kit.Make("Splash Screen " + (i + 1), go, false);
+				screen.AddComponent<SplashArt>();
+				splash.splashScreens[i] = screen;
+			}
+			Kit.Set(splash, "uiCamera", Kit.Make<Camera>("Camera", go));
+			Kit.Set(splash, "ovrCameraController", Kit.Make<OVRCameraController>("OVRCameraController", go));
+			go.SetActive(true);
+		}
+
+		static void VRBootstrap(bool vr)
+		{
+			Services.Build(vr);
+			Kit.Make<TailDriftVRBootstrapScene>("Bootstrap");
+		}
+
+		// The headset manager, the Kinect with its user tracking, and the calibration screen, which goes on
+		// to the title once a user stands in front of the Kinect, or at once when no Kinect is attached.
+		static void KinectCalibrate()
+		{
+			var ovr = Kit.Make("TailDriftOVRManager");
+			ovr.AddComponent<SystemPrefab>();
+			ovr.AddComponent<OVRDevice>();
+			ovr.AddComponent<TailDriftOVRManager>();
+
+			var kinect = Kit.Make("Kinect");
+			kinect.AddComponent<Zig>();
+			kinect.AddComponent<ZigHandRaiseDetector>();
+			kinect.AddComponent<ZigEngageSingleUser>();
+			var controller = kinect.AddComponent<TaildriftKinectController>();
+			controller.zigSkeleton = kinect.AddComponent<ZigSkeleton>();
+
+			var go = Kit.Make("Calibrate", null, false);
+			var calibrate = go.AddComponent<TailDriftKinectCalibrateScene>();
+			Kit.Set(calibrate, "uiCamera", Kit.Make<Camera>("Camera", go));
+			Kit.Set(calibrate, "ovrCameraController", Kit.Make<OVRCameraController>("OVRCameraController", go));
+			Kit.Label(go, "Label", "Raise your hand");
+			go.SetActive(true);
+		}
+	}
+
+	// A splash screen's picture (blank art): says in the log when it is shown.
+	public class SplashArt : MonoBehaviour
+	{
+		void OnEnable()
+		{
+			Debug.Log("Splash screen: " + name);
+		}
+	}
+}
