@@ -31,7 +31,8 @@ namespace UnityEngine
 	[Serializable]
 	public sealed class AnimationCurve
 	{
-		private readonly List<Keyframe> m_Keys = new List<Keyframe>();
+		// Not readonly: the serializer copies the keys when a curve is cloned (Instantiate), as the engine does.
+		private List<Keyframe> m_Keys = new List<Keyframe>();
 
 		public AnimationCurve() { }
 
