@@ -72,6 +72,8 @@ public class ValueTicker : MonoBehaviour
 
 	void Display()
 	{
-		label.text = ((int)currentValue).ToString(format);
+		// The leading "0" is the number; the rest ("/30") is shown as written, so the zeros of a
+		// maximum are not read as more digits.
+		label.text = ((int)currentValue).ToString(format.Substring(0, 1)) + format.Substring(1);
 	}
 }
