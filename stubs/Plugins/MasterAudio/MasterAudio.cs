@@ -1,6 +1,7 @@
 // Stand-in for the Master Audio plug-in (Dark Tonic): the static MasterAudio API. Nothing is heard: it
-// prints one line for what it plays ("MasterAudio: play sound X", "MasterAudio: playlist Y") and keeps the
-// volumes, mutes, buses and the playlist controller's current playlist, so that they can be read back.
+// prints one line for what it plays ("MasterAudio: play sound X", "MasterAudio: playlist Y") and for a change of
+// the sound or music volume or the music's mute, and keeps the volumes, mutes, buses and the playlist
+// controller's current playlist, so that they can be read back.
 // The playlists are scene data: the host gives the MasterAudio component its musicPlaylists.
 using System;
 using System.Collections.Generic;
@@ -14,15 +15,40 @@ public class MasterAudio : MonoBehaviour
 	static readonly List<MasterAudio> instances = new List<MasterAudio>();
 	static readonly Dictionary<string, GroupBus> buses = new Dictionary<string, GroupBus>();
 
+	static float masterVolume = 1f;
+	static float playlistVolume = 1f;
+	static bool playlistsMuted;
+
 	static MasterAudio()
 	{
-		MasterVolumeLevel = 1f;
-		PlaylistMasterVolume = 1f;
+		// A new run starts at full volume, unmuted.
+		EngineHost.OnReset += () =>
+		{
+			masterVolume = playlistVolume = 1f;
+			playlistsMuted = MixerMuted = false;
+			buses.Clear();
+		};
 	}
 
-	public static float MasterVolumeLevel { get; set; }
-	public static float PlaylistMasterVolume { get; set; }
-	public static bool PlaylistsMuted { get; set; }
+	// The sound (master) and music (playlist) volumes and the music's mute; a change is printed.
+	public static float MasterVolumeLevel
+	{
+		get { return masterVolume; }
+		set { if (value != masterVolume) Debug.Log("MasterAudio: sound volume " + value); masterVolume = value; }
+	}
+
+	public static float PlaylistMasterVolume
+	{
+		get { return playlistVolume; }
+		set { if (value != playlistVolume) Debug.Log("MasterAudio: music volume " + value); playlistVolume = value; }
+	}
+
+	public static bool PlaylistsMuted
+	{
+		get { return playlistsMuted; }
+		set { if (value != playlistsMuted) Debug.Log("MasterAudio: music " + (value ? "muted" : "unmuted")); playlistsMuted = value; }
+	}
+
 	public static bool MixerMuted { get; set; }
 
 	void Awake()

@@ -43,7 +43,14 @@ namespace UnityEngine
 			EngineHost.quitRequested = true;
 		}
 
-		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+		// The browser takes over: as on a device, the app is paused (OnApplicationPause(true) to every script), and
+		// unpaused (false) when the player comes back; here at once.
+		public static void OpenURL(string url)
+		{
+			Debug.Log("OpenURL: " + url);
+			Engine.SendToAll("OnApplicationPause", true);
+			Engine.SendToAll("OnApplicationPause", false);
+		}
 	}
 
 	// Level loading. A load asked for during a frame (or during another load) happens at the end of that
