@@ -1,5 +1,5 @@
 // The game's data objects, made in code as the engine's editor assets held them: the GameSettings
-// asset and everything it refers to (leagues, events, victory conditions, the vehicle class and its
+// asset and everything it refers to (leagues, events, victory conditions, the vehicle classes and their
 // vehicles, prices, rewards, store products, race boosts and their ability configs).
 // Art and prefabs are left null here; the host's scene builders set them (see the notes below).
 using System.Collections.Generic;
@@ -73,7 +73,7 @@ namespace Host
 				Boost("BoostMagnet", "Coin Magnet", 200, Magnet),
 			};
 
-			// The vehicle class and its vehicles
+			// The vehicle classes and their vehicles
 			VehicleBrand brand = Make<VehicleBrand>("BrandSkyline");
 			brand.brandName = "Skyline";
 
@@ -88,6 +88,16 @@ namespace Host
 			planes.isComingSoon = false;
 			planes.vehicles = new List<Vehicle> { swift, kestrel, falcon };
 			planes.defaultVehicle = swift;
+
+			// A second class, locked: nothing in the game unlocks a class, so the class select refuses it.
+			Vehicle raptor = MakeVehicle("raptor", "Raptor", brand, 2000, 300, 42f, 28f, 170f, 5, 6, 5, 5);
+			VehicleClass jets = Make<VehicleClass>("ClassJets");
+			jets.id = "jets";
+			jets.title = "Jet Racers";
+			jets.unlocked = false;
+			jets.isComingSoon = false;
+			jets.vehicles = new List<Vehicle> { raptor };
+			jets.defaultVehicle = raptor;
 
 			// Leagues and their events
 			League league1 = MakeLeague("league1", "Rookie League", "LeagueMap1", planes, true, 500);
@@ -145,7 +155,7 @@ namespace Host
 			GameSettings settings = Make<GameSettings>("GameSettings");
 			settings.dataVersion = 1;
 			settings.leagues = new List<League> { league1, league2 };
-			settings.vehicleClasses = new List<VehicleClass> { planes };
+			settings.vehicleClasses = new List<VehicleClass> { planes, jets };
 			settings.defaultLeague = league1;
 			settings.defaultEvent = classic1;
 			settings.defaultVehicle = swift;
@@ -184,7 +194,7 @@ namespace Host
 			boost.price = Price(price);
 			boost.earnWithVideo = false;
 			boost.abilityConfig = ability;
-			// Bought before the race; fires once racing starts (PreStart's ClearBoosts does not detach it).
+			// Bought in the boost shop the race's intro ends in (after PreStart's ClearBoosts); fires once racing starts.
 			boost.executionState = RaceControllerState.Racing;
 			return boost;
 		}

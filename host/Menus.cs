@@ -74,10 +74,14 @@ namespace Host
 			button.leagueTitle = Kit.Label(go, "Title", league.title);
 			button.leagueClass = Kit.Label(go, "Class", "");
 			button.starTally = Kit.Label(go, "Stars", "");
+			// The bonus, play and lock marks carry a caption, so the screen shows which are up.
 			button.bonusClaimed = Kit.Sprite(go, "Bonus Claimed");
+			Kit.Label(button.bonusClaimed.gameObject, "Label", "Bonus claimed");
 			button.bonusUnclaimed = Kit.Sprite(go, "Bonus Unclaimed");
 			button.playButton = Kit.Sprite(go, "Play");
+			Kit.Label(button.playButton.gameObject, "Label", "Play");
 			button.lockButton = Kit.Sprite(go, "Locked");
+			Kit.Label(button.lockButton.gameObject, "Label", "Locked");
 			return button;
 		}
 
@@ -94,6 +98,7 @@ namespace Host
 			controller.mapSpawn = Kit.Make("Map Spawn", go).transform;
 
 			var stars = Kit.Make<StarCount>("Star Count", go);
+			Kit.Label(stars.gameObject, "Caption", "Stars");
 			stars.showMax = true;
 			stars.count = Ticker(stars.gameObject, "Count");
 			controller.starCount = stars;
@@ -114,6 +119,7 @@ namespace Host
 			starsView.stars = new[] { starsView.oneStar, starsView.twoStar, starsView.threeStar };
 			details.stars = starsView;
 			var cost = Kit.Make<LeagueMapCardCost>("Cost", card);
+			Kit.Label(cost.gameObject, "Caption", "Star cost");
 			cost.ticker = Ticker(cost.gameObject, "Value");
 			details.cost = cost;
 			// The action reaches LeagueUIController.OnPressAction through the group; a tap goes to the
@@ -226,17 +232,8 @@ namespace Host
 			controller.skins = SkinPanel(go);
 			menu.defaultControlGroup = controller.select.controlGroup;
 
-			PlaneSelectFsm(fsm, controller);
-		}
-
-		// The panels' graph was PlayMaker scene data; here the first state only: the select panel
-		// shown (the menu focuses its group). Issue 9 builds the graph of SELECT, BACK, TRANSITION,
-		// UPGRADE and SKINS over the panels' toggles and groups.
-		static void PlaneSelectFsm(PlayMakerFSM fsm, PlaneSelectController controller)
-		{
-			fsm.AddState("Select",
-				new TweenToggleAction { toggle = controller.select.GetComponent<TweenToggle>(), state = TweenToggleAction.State.Show });
-			fsm.enabled = false;
+			// The panels' PlayMaker graph (scene data): PlaneSelectScene.
+			PlaneSelectScene.BuildFsm(fsm, controller);
 		}
 
 		static CurrencyPanel CurrencyPanel(GameObject parent)
@@ -352,9 +349,11 @@ namespace Host
 				menu.buttons.Add(upgrade);
 				elements.Add(button.GetComponent<ControlElement>());
 			}
-			elements[0].defaultSelection = true;
+			// The back button is selected when the panel opens, so an upgrade's first tap (or the
+			// controller moving onto it) previews it and only the second buys.
 			var back = ControlButton(go, "Back", menu, "OnClick_Back", "Back");
 			back.gameObject.AddComponent<UpgradeBackButton>();
+			back.GetComponent<ControlElement>().defaultSelection = true;
 			elements.Insert(0, back.GetComponent<ControlElement>());
 			Row(elements.ToArray());
 			return menu;
@@ -406,9 +405,9 @@ namespace Host
 		/// <summary>
 		/// The vehicle's model prefab (Vehicle.prefab), made once: VehicleModelController with its
 		/// collider, camera targets, stat view points and FX hardpoints; VehicleHangerController
-		/// (enabled in the hangar by SetHangerContext); a standard and an upgrade part for each stat
-		/// (VehicleModelComponents with blank renderers) and a body always shown. The race uses the
-		/// same prefab (Racer.Start instantiates it).
+		/// (enabled in the hangar by SetHangerContext); RaceVehicleLog; a standard and an upgrade part
+		/// for each stat (VehicleModelComponents with blank renderers) and a body always shown; the
+		/// skins' blank materials. The race uses the same prefab (Racer.Start instantiates it).
 		/// </summary>
 		public static VehicleModelController VehiclePrefab(Vehicle vehicle)
 		{
@@ -420,6 +419,7 @@ namespace Host
 			model.vehicle = vehicle;
 			model.vehicleCollider = go.AddComponent<BoxCollider>();
 			go.AddComponent<VehicleHangerController>().enabled = false;
+			go.AddComponent<RaceVehicleLog>();
 
 			Part(go, "Body", StatType.Speed, false, true);
 			foreach (StatType stat in new[] { StatType.Acceleration, StatType.Speed, StatType.Handling, StatType.Special })
@@ -448,6 +448,13 @@ namespace Host
 			Hardpoint(go, "Special", FXHardpoint.ID.AbilitySpecial, Vector3.zero);
 			Hardpoint(go, "Magnet", FXHardpoint.ID.AbilityMagnet, Vector3.zero);
 			Hardpoint(go, "Fast Start", FXHardpoint.ID.AbilityFastStart, new Vector3(0f, 0f, -1.5f));
+
+			// The skins' materials (art): blank ones named after the skin, which the model's parts wear.
+			foreach (Vehicle.Skin skin in vehicle.skins)
+			{
+				skin.materialStandard = Kit.BlankMaterial(skin.id);
+				skin.materialSpecial = Kit.BlankMaterial(skin.id + " special");
+			}
 
 			vehicle.prefab = model;
 			return model;
@@ -501,14 +508,18 @@ namespace Host
 			controller.musicEnabled = Kit.Toggle(go, "Music", true);
 			controller.soundEnabled = Kit.Toggle(go, "Sound FX", true);
 			controller.enableReminded = Kit.Toggle(go, "Reminders", true);
+			// Ad-free is an in-app purchase ("adfree"): its toggle only shows whether it is owned. It takes no
+			// taps (no collider, the toggle disabled), so no setting grants the purchase.
 			controller.adFree = Kit.Toggle(go, "Ad Free", false);
+			controller.adFree.collider.enabled = false;
+			controller.adFree.enabled = false;
 			controller.facebookConnected = Kit.Toggle(go, "Facebook", false);
 			controller.twitterConnected = Kit.Toggle(go, "Twitter", false);
 			var restore = Kit.Button(go, "Restore Purchases", controller, "OnClick_RestorePurchases", "Restore Purchases");
 			var close = Kit.Button(go, "Close", controller, "OnClickClose", "Close");
 			var music = Element(controller.musicEnabled, true, true);
 			Column(music, Element(controller.soundEnabled, false, true), Element(controller.enableReminded, false, true),
-				Element(controller.adFree, false, true), Element(controller.facebookConnected, false, true),
+				Element(controller.facebookConnected, false, true),
 				Element(controller.twitterConnected, false, true), Element(restore, false, true), Element(close, false, true));
 		}
 
@@ -581,9 +592,15 @@ namespace Host
 			var controller = go.AddComponent<BoostShopUIController>();
 			menu.defaultControlGroup = Group(go, Global);
 			Kit.Label(go, "Title", "Boosts");
+			// The player's coins, which pulse when a boost costs more.
+			CurrencyPanel(go);
 			var grid = Kit.Make<UIGrid>("Boosts", go);
 			ControlElement previous = null;
-			foreach (RaceBoost boost in GameData.Boosts)
+			// The boosts sold for coins, then the one earned by watching a video (GameSettings.videoBoost).
+			var boosts = new List<RaceBoost>(GameData.Boosts);
+			if (ServiceManager.Settings.videoBoost != null)
+				boosts.Add(ServiceManager.Settings.videoBoost);
+			foreach (RaceBoost boost in boosts)
 			{
 				var button = Kit.Button(grid.gameObject, "Boost " + boost.name, null, null, boost.title);
 				var boostButton = button.gameObject.AddComponent<BoostButton>();
@@ -598,6 +615,7 @@ namespace Host
 				// The mask covers a boost already held (shown) and is hidden (inactive) otherwise.
 				var mask = Kit.Make("Mask", button.gameObject);
 				mask.AddComponent<UISprite>();
+				Kit.Label(mask, "Label", "Bought");
 				boostButton.maskTween = Kit.FadeToggle(mask);
 				button.onClick.Add(new EventDelegate(boostButton, "OnClick_Purchase"));
 				var element = Element(button, false, true);
@@ -613,9 +631,12 @@ namespace Host
 			}
 		}
 
+		// The race's intro, skipped by a tap. Nothing in the code opens the boost shop, yet it is a Global menu
+		// whose "Race" button only closes it, and PreStart's ClearBoosts empties the boosts held, so it opens
+		// after that: as the trap's back target, when the intro ends (skipped or played out), before the countdown.
 		static void InputTrap()
 		{
-			var menu = Kit.Menu(MenuType.InputTrap, Global);
+			var menu = Kit.Menu(MenuType.InputTrap, Global, MenuType.BoostShop);
 			var go = menu.gameObject;
 			var controller = go.AddComponent<InputTrapUIController>();
 			// The controller takes the action, start and action 2 on its own object.
@@ -675,10 +696,11 @@ namespace Host
 			var replay = Kit.Button(go, "Replay", controller, "OnClick_Restart", "Replay");
 			controller.replayButtonTween = Kit.FadeToggle(replay.gameObject);
 
-			// The doubler takes OnClick itself.
+			// The doubler takes OnClick itself (its UIButton has no delegates).
 			var doublerGo = Kit.Make("Coin Doubler", go);
 			doublerGo.AddComponent<BoxCollider>();
 			doublerGo.AddComponent<UISprite>();
+			doublerGo.AddComponent<UIButton>();
 			Kit.Label(doublerGo, "Label", "Double your coins");
 			doublerGo.AddComponent<CoinDoublerButton>().doublerProduct = GameData.DoublerProduct;
 
@@ -736,6 +758,7 @@ namespace Host
 			dialog.actionDouble2Text = dialog.actionDouble2.transform.FindChild("Label").GetComponent<UILabel>();
 			dialog.actionSingle.GetComponent<ControlElement>().defaultSelection = true;
 			Join(dialog.actionDouble1.GetComponent<ControlElement>(), dialog.actionDouble2.GetComponent<ControlElement>());
+			KinectVR.BindDialog(dialog);
 		}
 
 		// ---- widgets ----

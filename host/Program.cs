@@ -1,6 +1,7 @@
 // The host: plays the engine's part for the game. It registers the scene builders and the build's scene list,
 // loads the first scene, steps frames and reads typed commands from standard input, one a line:
 //   wait SECONDS | key NAME [SECONDS] | tilt X Y Z | tap NAME [SECONDS] | screen | quit
+//   kinect [user|gone|JOINT X Y Z] (host/KinectVR.cs) | remote [KEY VALUE] (host/DevScenes.cs)
 using System;
 using System.Globalization;
 using System.IO;
@@ -11,16 +12,18 @@ static class Program
 	static int Main(string[] args)
 	{
 		string prefsDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "planerace");
-		bool vr = false;
+		bool vr = false, dev = false;
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--prefs" && i + 1 < args.Length)
 				prefsDir = args[++i];
 			else if (args[i] == "--vr")
 				vr = true; // the VR and Kinect build, with the headset present
+			else if (args[i] == "--dev")
+				dev = true; // the developer tools beside the services
 		}
 		Directory.CreateDirectory(prefsDir);
-		Host.Scenes.Start(Path.Combine(prefsDir, "PlayerPrefs.txt"), vr);
+		Host.Scenes.Start(Path.Combine(prefsDir, "PlayerPrefs.txt"), vr, dev);
 		EngineHost.Step();
 
 		string line;
@@ -89,6 +92,12 @@ static class Program
 			case "screen":
 				Screen();
 				break;
+			case "kinect":
+				Host.KinectVR.Command(words);
+				break;
+			case "remote":
+				Host.DevScenes.Remote(words);
+				break;
 			default:
 				Console.WriteLine("Unknown command: " + words[0]);
 				break;
@@ -134,13 +143,17 @@ static class Program
 	{
 		GameObject found = null;
 		foreach (var go in EngineHost.AllActiveObjects())
-			if (go.name == name && (found == null || (found.GetComponent<Collider>() == null && go.GetComponent<Collider>() != null)))
+		{
+			// UICamera's raycast misses a disabled collider (a disabled UIButton's), so such an object takes no tap.
+			var collider = go.GetComponent<Collider>();
+			if (go.name == name && (collider == null || collider.enabled) && (found == null || (found.GetComponent<Collider>() == null && collider != null)))
 				found = go;
+		}
 		return found;
 	}
 
 	// What the screen shows: the OnGUI labels and buttons, then the active NGUI labels in creation order, a label
-	// under an enabled UIButton shown as "[text]".
+	// under an enabled UIButton shown as "[text]", one under a UIToggle as "[text (on)]" or "[text (off)]".
 	static void Screen()
 	{
 		Console.WriteLine("--- screen ---");
@@ -152,7 +165,9 @@ static class Program
 				if (!label.enabled || string.IsNullOrEmpty(label.text))
 					continue;
 				var button = label.GetComponentInParent<UIButton>();
-				Console.WriteLine(button != null && button.isEnabled ? "[" + label.text + "]" : label.text);
+				var toggle = label.GetComponentInParent<UIToggle>();
+				string text = toggle != null ? label.text + (toggle.value ? " (on)" : " (off)") : label.text;
+				Console.WriteLine(button != null && button.isEnabled || toggle != null && toggle.enabled ? "[" + text + "]" : text);
 			}
 		Console.WriteLine("--- end ---");
 	}

@@ -10,9 +10,11 @@ namespace Host
 		public const string Title = "Title";
 
 		// From a clean engine: the PlayerPrefs file, the headset (present in the VR build), the scenes, the first scene.
-		public static void Start(string prefsPath, bool vr)
+		// The developer build (dev) has the developer tools beside the services (DevScenes).
+		public static void Start(string prefsPath, bool vr, bool dev = false)
 		{
 			EngineHost.Reset();
+			DevScenes.devBuild = dev;
 			EngineHost.prefsPath = prefsPath;
 			OVRDevice.HeadsetPresent = vr;
 			Register(vr);
@@ -21,26 +23,42 @@ namespace Host
 
 		public static void Register(bool vr)
 		{
+			KinectVR.kinectBuild = vr;
 			Add("Splash", () => Splash(vr));
 			Add("TailDriftVRBootstrapScene", () => VRBootstrap(vr));
 			Add("TailDriftKinectCalibrateScene", KinectCalibrate);
 			Add(Title, TitleScenes.Title);
 			Add(MenuType.Landing.ToString(), TitleScenes.Landing);
 			Menus.Register();
+			LeagueMaps.Register();
+			RaceScenes.Register();
+			KinectVR.Register();
+			if (DevScenes.devBuild)
+				DevScenes.Register();
 			if (vr)
 				EngineHost.SetBuildScenes("TailDriftVRBootstrapScene", "TailDriftKinectCalibrateScene", Title);
 			else
 				EngineHost.SetBuildScenes("Splash", Title);
 		}
 
+		static readonly System.Collections.Generic.Dictionary<string, System.Action> builders = new System.Collections.Generic.Dictionary<string, System.Action>();
+
 		// A scene builder that says in the log which scene it builds.
 		public static void Add(string name, System.Action build)
 		{
+			builders[name] = build;
 			EngineHost.RegisterScene(name, () =>
 			{
 				Debug.Log("Scene " + name);
-				build();
+				builders[name]();
 			});
+		}
+
+		// More objects in a registered scene (the developer build's tools): more runs after its builder.
+		public static void Extend(string name, System.Action more)
+		{
+			var build = builders[name];
+			builders[name] = () => { build(); more(); };
 		}
 
 		// The splash screens fade in and out through maskAlpha, then the title loads. The services live here.
@@ -75,14 +93,17 @@ namespace Host
 
 		// The headset manager, the Kinect with its user tracking, and the calibration screen, which goes on
 		// to the title once a user stands in front of the Kinect, or at once when no Kinect is attached.
+		// The manager and the Kinect are kept for the rest of the run (the races steer from the Kinect).
 		static void KinectCalibrate()
 		{
 			var ovr = Kit.Make("TailDriftOVRManager");
+			Object.DontDestroyOnLoad(ovr);
 			ovr.AddComponent<SystemPrefab>();
 			ovr.AddComponent<OVRDevice>();
 			ovr.AddComponent<TailDriftOVRManager>();
 
 			var kinect = Kit.Make("Kinect");
+			Object.DontDestroyOnLoad(kinect);
 			kinect.AddComponent<Zig>();
 			kinect.AddComponent<ZigHandRaiseDetector>();
 			kinect.AddComponent<ZigEngageSingleUser>();

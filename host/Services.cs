@@ -41,6 +41,8 @@ namespace Host
 			Kit.Make<ControlManager>("ControlManager", root);
 			Kit.Make<TiltController>("TiltController", root);
 			Kit.Make<StringTableManager>("StringTableManager", root).xmlAsset = new TextAsset(StringTable);
+			if (DevScenes.devBuild)
+				DevScenes.Build(root);
 
 			GlobalRoot();
 		}
@@ -77,7 +79,8 @@ namespace Host
 		}
 
 		// What every menu root holds: uiRoot (the menus' parent), a UICamera child (with its Camera)
-		// carrying the fader, the activation tween and the input back/foreplates. Returns the camera.
+		// carrying the fader, the activation tween and the input back/foreplates, and the VR camera rig
+		// (UIMenuRoot.Start keeps the rig in VR, the UI camera otherwise). Returns the camera.
 		public static GameObject RootParts(UIMenuRoot root)
 		{
 			root.uiRoot = Kit.Make("UI Root", root.gameObject);
@@ -100,6 +103,7 @@ namespace Host
 			root.inputBackplate.AddComponent<BoxCollider>();
 			root.inputForeplate = Kit.Make("Input Foreplate", cameraObject, false);
 			root.inputForeplate.AddComponent<BoxCollider>();
+			Kit.Set(root, "ovrCameraController", Kit.Make<OVRCameraController>("OVRCameraController", root.gameObject));
 			return cameraObject;
 		}
 	}

@@ -103,7 +103,9 @@ public class TaildriftKinectController : MonoBehaviour
 	}
 	
 	void UserDisengaged() {
-		// Cancels a pending preview removal so the preview stays up while nobody is engaged.
+		// The user is gone, so the outputs go back to neutral; a pending preview removal is cancelled so
+		// the preview stays up while nobody is engaged.
+		DisengageUser();
 		StopAllCoroutines();
 		ShowDepthViewer(true);
 	}

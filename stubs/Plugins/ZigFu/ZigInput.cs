@@ -13,12 +13,25 @@ public class ZigInput : MonoBehaviour
 	static ZigInput instance;
 	static bool sensorAttached;
 	static bool userPresent;
-	// A user standing straight, hands at hip height beside the body, 2 m from the sensor.
-	static Vector3 leftHand = new Vector3(-300f, 0f, 2000f);
-	static Vector3 rightHand = new Vector3(300f, 0f, 2000f);
-	static Vector3 leftHip = new Vector3(-150f, 0f, 2000f);
-	static Vector3 rightHip = new Vector3(150f, 0f, 2000f);
+	static Vector3 leftHand, rightHand, leftHip, rightHip;
 	static readonly ZigDepth depth = new ZigDepth();
+
+	// The engine's Reset detaches the sensor and stands the user back in the default pose.
+	static ZigInput()
+	{
+		Standing();
+		EngineHost.OnReset += () =>
+		{
+			SetSensor(false);
+			Standing();
+		};
+	}
+
+	// A user standing straight, hands at hip height beside the body, 2 m from the sensor.
+	static void Standing()
+	{
+		SetJoints(new Vector3(-300f, 0f, 2000f), new Vector3(300f, 0f, 2000f), new Vector3(-150f, 0f, 2000f), new Vector3(150f, 0f, 2000f));
+	}
 
 	readonly List<GameObject> listeners = new List<GameObject>();
 	ZigTrackedUser user;

@@ -3,6 +3,9 @@
 using System;
 using System.Collections.Generic;
 
+// The plug-in stand-ins clear their host-set statics on Reset (OnReset).
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Plugins")]
+
 namespace UnityEngine
 {
 	public static class EngineHost
