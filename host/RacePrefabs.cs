@@ -25,7 +25,7 @@ namespace Host
 		static RacerProgressIcon playerIcon, opponentIcon;
 
 		public static Racer Racer { get { return racer != null ? racer : (racer = MakeRacer<Racer>("Racer")); } }
-		public static RacerGhost Ghost { get { return ghost != null ? ghost : (ghost = MakeRacer<RacerGhost>("Racer Ghost")); } }
+		public static RacerGhost Ghost { get { return ghost != null ? ghost : (ghost = TimeEvents.WithLog(MakeRacer<RacerGhost>("Racer Ghost"))); } }
 		public static RacerCamera RaceCamera { get { return raceCamera != null ? raceCamera : (raceCamera = MakeRaceCamera(Prefab("Race Camera"))); } }
 		public static Camera LevelCamera { get { return levelCamera != null ? levelCamera : (levelCamera = Prefab("Level Camera").AddComponent<Camera>()); } }
 		public static OVRRacerCamera OVRRaceCamera { get { return ovrRaceCamera != null ? ovrRaceCamera : (ovrRaceCamera = MakeOVRRaceCamera()); } }
@@ -54,6 +54,13 @@ namespace Host
 			foreach (Vehicle vehicle in vehicles)
 				if (vehicle != null)
 					CameraTargets(Menus.VehiclePrefab(vehicle));
+			foreach (League league in settings.leagues)
+				foreach (AbstractEvent leagueEvent in league.events)
+				{
+					var extension = leagueEvent as TimeExtensionEvent;
+					if (extension != null && extension.timeGatePrefab == null)
+						extension.timeGatePrefab = TimeEvents.TimeGatePrefab;
+				}
 
 			if (GameData.Turbo != null && GameData.Turbo.prefab == null)
 				GameData.Turbo.prefab = FX("FX Turbo");

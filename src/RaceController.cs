@@ -397,7 +397,8 @@ public class RaceController : MonoBehaviour {
 
 
         // Garantuee a minimum of vehicles racing
-		Racer.aiUpdateFrequency = Mathf.CeilToInt(currentEvent.aiCount / 2);
+		// At least 1: under 2 AI (time trials and extensions have none) halves to 0, and Racer's FixedTick % 0 would throw.
+		Racer.aiUpdateFrequency = Mathf.Max(1, Mathf.CeilToInt(currentEvent.aiCount / 2));
 		// Integer division again: 5 AI with 2 vehicles gives 2 copies, not 3; the queue is
 		// refilled below when it runs dry.
 		var iterations = Mathf.Ceil(currentEvent.aiCount/evtVehicles.Count);
