@@ -409,16 +409,24 @@ namespace UnityEngine
 			}
 		}
 
+		static readonly List<Component> phaseDue = new List<Component>();
+
+		// As the engine's behaviour lists: a script enabled during a pass joins from the next pass on; one
+		// disabled or destroyed during it is skipped at once.
 		static void RunPhase(Func<MessageSet, MethodInfo> pick)
 		{
+			phaseDue.Clear();
 			for (int i = 0, n = components.Count; i < n; i++)
 			{
 				var c = components[i];
-				if (!c.messages.perFrame || !c.started || !c.enabledCalled || c.destroyed)
-					continue;
-				var m = pick(c.messages);
-				if (m != null)
-					Messages.Call(c, m);
+				if (c.messages.perFrame && c.started && c.enabledCalled && !c.destroyed && pick(c.messages) != null)
+					phaseDue.Add(c);
+			}
+			var due = phaseDue.ToArray();
+			foreach (var c in due)
+			{
+				if (c.enabledCalled && !c.destroyed)
+					Messages.Call(c, pick(c.messages));
 			}
 		}
 
