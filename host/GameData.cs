@@ -64,6 +64,9 @@ namespace Host
 			Shock.spriteName = "UI_Ability_Shock";
 			Shock.radiusCurve = AnimationCurve.Linear(0, 0, 1, 1);
 			Shock.layerMask.value = -1; // every layer: OverlapSphere finds the racers around
+			// The share of a shocked racer's thrust taken away (Engine: 1 takes it all; the class's default of
+			// 20 would drive the racer backwards at nineteen times its thrust).
+			Shock.shockPower = 0.5f;
 			Shock.prefab = null; // set by the host's scene builders
 
 			RaceBoost videoBoost = Boost("BoostVideo", "Video Turbo", 0, Turbo);
@@ -108,7 +111,7 @@ namespace Host
 			classic1.laps = 2;
 
 			TimeTrialEvent trial1 = Make<TimeTrialEvent>("L1_TimeTrial");
-			Fill(trial1, "l1_time_trial", "Against the Clock", false, league1, 3, 3, 1002, 0.9f, 25, 100, 200, 300);
+			Fill(trial1, "l1_time_trial", "Against the Clock", false, league1, 0, 0, 1002, 0.9f, 25, 100, 200, 300);
 			trial1.laps = 3;
 			// Lap-time thresholds for a loop of about 1 km flown at 30-40 m/s; three stars is the fastest.
 			trial1.timeThreeStar = 30f;
@@ -116,8 +119,8 @@ namespace Host
 			trial1.timeOneStar = 45f;
 
 			TimeExtensionEvent extension1 = Make<TimeExtensionEvent>("L1_TimeExtension");
-			Fill(extension1, "l1_time_extension", "Gate Runner", false, league1, 3, 3, 1003, 0.9f, 25, 100, 200, 300);
-			extension1.timeGatePrefab = null; // set by the host's scene builders
+			Fill(extension1, "l1_time_extension", "Gate Runner", false, league1, 0, 0, 1003, 0.9f, 25, 100, 200, 300);
+			extension1.timeGatePrefab = null; // set with the race prefabs (RacePrefabs.EnsureAssets: TimeEvents.TimeGatePrefab)
 			// A gate about every 4-5 s adds 4 s, so the clock runs down: no gates reach ~1 km, a run of
 			// gates goes further.
 			extension1.startTime = 30f;
@@ -138,7 +141,7 @@ namespace Host
 			classic2.canHaveSpecialUpgrades = true;
 
 			TimeTrialEvent trial2 = Make<TimeTrialEvent>("L2_TimeTrial");
-			Fill(trial2, "l2_time_trial", "Canyon Sprint", false, league2, 3, 3, 2002, 1.1f, 50, 200, 350, 500);
+			Fill(trial2, "l2_time_trial", "Canyon Sprint", false, league2, 0, 0, 2002, 1.1f, 50, 200, 350, 500);
 			trial2.laps = 3;
 			trial2.timeThreeStar = 27f;
 			trial2.timeTwoStar = 32f;
@@ -238,9 +241,11 @@ namespace Host
 		}
 
 		/// <summary>
-		/// The fields every event kind shares. aiCount is at least the vehicle count (3) so
-		/// RaceController's integer divisions are safe; AI take spawn points 0..aiCount-1 and the
-		/// player the point after them.
+		/// The fields every event kind shares. A classic race's aiCount is at least the vehicle count (3)
+		/// so RaceController's integer divisions are safe; AI take spawn points 0..aiCount-1 and the
+		/// player the point after them. Time trials and time extensions are flown alone (aiCount 0,
+		/// the player on the first spawn point): their lap clock, best-lap ghost and gates are the
+		/// player's, and every racer's lap or gate pass would count as the player's.
 		/// </summary>
 		static void Fill(AbstractEvent e, string id, string title, bool unlocked, League league, int aiCount,
 			int playerSpawnIndex, int seed, float aiDifficulty, int coinsNone, int coinsOne, int coinsTwo, int coinsThree)

@@ -2,6 +2,7 @@
 // loads the first scene, steps frames and reads typed commands from standard input, one a line:
 //   wait SECONDS | key NAME [SECONDS] | tilt X Y Z | tap NAME [SECONDS] | screen | quit
 //   kinect [user|gone|JOINT X Y Z] (host/KinectVR.cs) | remote [KEY VALUE] (host/DevScenes.cs)
+//   racer (host/RaceControls.cs)
 using System;
 using System.Globalization;
 using System.IO;
@@ -97,6 +98,9 @@ static class Program
 				break;
 			case "remote":
 				Host.DevScenes.Remote(words);
+				break;
+			case "racer":
+				Host.RaceControls.Command(words);
 				break;
 			default:
 				Console.WriteLine("Unknown command: " + words[0]);

@@ -57,6 +57,7 @@ namespace Host
 			EventDetails(go);
 			TimeTrial(go);
 			TimeExtension(go);
+			TimeEvents.Overlay(go, hud.uiCamera);
 
 			var controls = Kit.Make<DeviceControls>("Device Controls", go);
 			controls.constThrust = 1f;
@@ -64,13 +65,14 @@ namespace Host
 			RaceOver(go);
 			Pause(go);
 
+			// The tap controls: the screen's left and right halves, held to steer (tilt mode turns the soft buttons
+			// off). The rotation arrows over them are only a hint, shown by HUDController.RefreshControls (tap mode
+			// with no controller attached) and faded out.
+			SoftButton(go, "Steer Left", ControlManager.SoftControlType.Left);
+			SoftButton(go, "Steer Right", ControlManager.SoftControlType.Right);
 			var arrows = Kit.Make("Rotation Arrows", go);
 			hud.rotationArrows = arrows;
-			hud.rotationArrowsSolid = new UISprite[]
-			{
-				SoftButton(arrows, "Steer Left", ControlManager.SoftControlType.Left),
-				SoftButton(arrows, "Steer Right", ControlManager.SoftControlType.Right),
-			};
+			hud.rotationArrowsSolid = new UISprite[] { Kit.Sprite(arrows, "Arrow Left"), Kit.Sprite(arrows, "Arrow Right") };
 			go.SetActive(true);
 		}
 
@@ -177,9 +179,13 @@ namespace Host
 			var panel = Kit.Make("Ability Panel", go);
 			ability.toggle = Kit.FadeToggle(panel);
 			ability.button = Kit.Button(panel, "Ability", null, null, "Ability");
-			var binding = ability.button.gameObject.AddComponent<UIInputBinding>();
-			binding.device = ControlManager.SoftControlDevice.Tap;
-			binding.control = ControlManager.SoftControlType.Action;
+			// Bound as the action of both soft devices: the tap one (tap mode) and the tilt one (on in both modes).
+			foreach (var device in new[] { ControlManager.SoftControlDevice.Tap, ControlManager.SoftControlDevice.Tilt })
+			{
+				var binding = ability.button.gameObject.AddComponent<UIInputBinding>();
+				binding.device = device;
+				binding.control = ControlManager.SoftControlType.Action;
+			}
 			ability.iconSprite = Kit.Sprite(panel, "Icon");
 			ability.chargesLabel = Kit.Label(panel, "Charges", "");
 			ability.targetTransform = ability.button.transform;
@@ -287,14 +293,14 @@ namespace Host
 			button.gameObject.AddComponent<ControlElement>().defaultSelection = true;
 		}
 
-		// A tap control (held down while pressed) with its solid arrow sprite.
-		static UISprite SoftButton(GameObject parent, string name, ControlManager.SoftControlType control)
+		// A tap control, held down while pressed: an invisible area with a collider for the tap.
+		static void SoftButton(GameObject parent, string name, ControlManager.SoftControlType control)
 		{
-			var button = Kit.Button(parent, name, null, null, control == ControlManager.SoftControlType.Left ? "<" : ">");
-			var binding = button.gameObject.AddComponent<UIInputBinding>();
+			var go = Kit.Make(name, parent);
+			go.AddComponent<BoxCollider>();
+			var binding = go.AddComponent<UIInputBinding>();
 			binding.device = ControlManager.SoftControlDevice.Tap;
 			binding.control = control;
-			return Kit.Sprite(button.gameObject, "Solid");
 		}
 	}
 }

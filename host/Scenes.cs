@@ -32,6 +32,7 @@ namespace Host
 			Menus.Register();
 			LeagueMaps.Register();
 			RaceScenes.Register();
+			RaceControls.Register();
 			KinectVR.Register();
 			if (DevScenes.devBuild)
 				DevScenes.Register();

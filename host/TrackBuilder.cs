@@ -1,8 +1,9 @@
 // The track scene "Track1", as the engine's editor baked it: the Track with its control points (a closed loop of
-// cubic Bezier sections, each a SoidArc tube around its curve), the sampled points along them with their frames
-// and distances, the distance cache, the spawn grid before the start line, the checkpoints round the loop, the
-// AI's waypoints, the intro and post-race camera paths, coins and a boost pad, then the RaceController and the
-// CameraController (the Track wakes first).
+// cubic Bezier sections, each a SoidArc tube around its curve, its generated mesh in its MeshFilter and MeshCollider
+// (TrackTools)), the sampled points along them with their frames and distances, the distance cache, the spawn grid
+// before the start line, the checkpoints round the loop, the AI's waypoints, the intro and post-race camera paths,
+// coins and a boost pad with its decal (placed by the tools), then the RaceController and the CameraController (the
+// Track wakes first).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -42,6 +43,7 @@ namespace Host
 			track.toggles = new List<RaceEventToggle>();
 
 			LayControlPoints(track);
+			TrackTools.GenerateSurfaces(track);
 			SamplePoints(track);
 			LaySpawnGrid(track, 6);
 			LayCheckPoints(track);
@@ -247,29 +249,64 @@ namespace Host
 			return path;
 		}
 
-		// Coins along the straight after the line, in the lane the player starts in; a boost pad across the
-		// top of the tube further on, for every racer.
+		// Coins along the straight after the line, in the lane the player starts in: a CollectionSpawner's items (a
+		// coin picked up is only disabled, so that a spawner can show it again). A boost pad across the top of the tube
+		// further on, for every racer, from the pool of the "Pads" InstanceGroup, its decal projected onto the surface
+		// under it. The editor's tools place them once the scene has woken (Track.Instance, the group's pool).
 		static void LayPickups(Track track)
 		{
 			var parent = Kit.Make("Pickups");
 			float lane = track.spawnAngle + 0.5f * track.spawnAngleSpacing;
-			for (int i = 0; i < 8; i++)
+			var coins = Kit.Make<CollectionSpawner>("Coins", parent);
+			coins.items = new GameObject[8];
+			for (int i = 0; i < coins.items.Length; i++)
 			{
-				var coin = Kit.Make("Coin " + (i + 1), parent);
-				Place(track, coin, 30f + i * 10f, lane);
+				var coin = Kit.Make("Coin " + (i + 1), coins.gameObject);
 				coin.AddComponent<SphereCollider>().isTrigger = true;
 				coin.AddComponent<MeshFilter>().sharedMesh = new Mesh();
 				coin.AddComponent<MeshRenderer>().sharedMaterial = Kit.BlankMaterial("Coin");
 				coin.AddComponent<Coin>();
+				coins.items[i] = coin;
 			}
+			// Every distance / count after start: 30 m, 40 m ... 100 m.
+			coins.count = coins.items.Length;
+			coins.start = 20f;
+			coins.distance = 80f;
 
-			var pad = Kit.Make("Boost Pad", parent);
-			Place(track, pad, 150f, track.spawnAngle);
+			GameObject boostPad = BoostPadPrefab();
+			var pads = Kit.Make<InstanceGroup>("Pads", parent);
+			pads.settings = new List<PrefabInstanceSettings> { new PrefabInstanceSettings { prefab = boostPad, initalPoolSize = 1 } };
+
+			TrackTools.AfterStart(() =>
+			{
+				TrackTools.PlaceItems(coins, lane, RacePrefabs.HoverHeight);
+				Transform pad = TrackTools.Spawn(pads.name, boostPad, 150f, track.spawnAngle, RacePrefabs.HoverHeight);
+				TrackTools.PlaceDecal(pad.GetComponent<TrackPad>().decal);
+			});
+		}
+
+		static GameObject boostPadPrefab;
+
+		// The boost pad prefab (made once, again after EngineHost.Reset): a trigger box a racer flies through, the
+		// TrackPad's base and gate, and its decal: a box HoverHeight below the pad (on the surface), projecting down,
+		// 8 m across, 4 m along the track and 4 m deep (the tube's faces fall away from its top ridge).
+		static GameObject BoostPadPrefab()
+		{
+			if (boostPadPrefab != null)
+				return boostPadPrefab;
+			var pad = new GameObject("Boost Pad");
+			EngineHost.MakePrefab(pad);
 			var box = pad.AddComponent<BoxCollider>();
 			box.size = new Vector3(9f, 3f, 4f);
 			box.isTrigger = true;
 			var trackPad = pad.AddComponent<TrackPad>();
 			trackPad.deformSources = new List<MeshDeformCurve.MeshDeformConfig> { PadPart(pad, "Pad Base"), PadPart(pad, "Pad Gate") };
+			trackPad.decal = Kit.Make<StaticDecal>("Pad Decal", pad);
+			trackPad.decal.transform.localPosition = Vector3.down * RacePrefabs.HoverHeight;
+			trackPad.decal.transform.localRotation = Quaternion.LookRotation(Vector3.down, Vector3.forward);
+			trackPad.decal.transform.localScale = new Vector3(8f, 4f, 4f);
+			trackPad.decal.mask.value = 1 << RacePrefabs.TrackLayer;
+			trackPad.decal.GetComponent<MeshRenderer>().sharedMaterial = Kit.BlankMaterial("Pad Decal");
 			var boost = pad.AddComponent<BoostPad>();
 			boost.abilityConfig = GameData.Turbo;
 			boost.color = new Color(0f, 0.6f, 1f, 0.5f);
@@ -279,14 +316,7 @@ namespace Host
 			boost.alphaCurve = AnimationCurve.Linear(0f, 1f, 1f, 1f);
 			FieldInfo mask = typeof(Collectable).GetField("collectionMask", BindingFlags.Instance | BindingFlags.NonPublic);
 			mask.SetValue(boost, Enum.ToObject(mask.FieldType, 3)); // Player | AI
-		}
-
-		// At a distance along the track and a rotation round it, at a racer's height, facing along the track.
-		static void Place(Track track, GameObject go, float distance, float tx)
-		{
-			VectorTransform at = track.GetTransformAtDistance(distance, tx, true);
-			go.transform.position = at.position + at.up * RacePrefabs.HoverHeight;
-			go.transform.rotation = Quaternion.LookRotation(at.forward, at.up);
+			return boostPadPrefab = pad;
 		}
 
 		static MeshDeformCurve.MeshDeformConfig PadPart(GameObject pad, string name)
