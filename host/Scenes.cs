@@ -14,6 +14,7 @@ namespace Host
 		public static void Start(string prefsPath, bool vr, bool dev = false)
 		{
 			EngineHost.Reset();
+			GameStatics.Reset();
 			DevScenes.devBuild = dev;
 			EngineHost.prefsPath = prefsPath;
 			OVRDevice.HeadsetPresent = vr;

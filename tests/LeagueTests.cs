@@ -161,6 +161,8 @@ public class LeagueTests
 	public void RacingAnEventFromTheMapUnlocksTheNextNodeAndCountsItsStars()
 	{
 		Start();
+		// Slower AI (the event's data), so the player's place, and with it the stars, don't hang on how the AI fly.
+		rookie.events[0].aiDifficulty = 0.6f;
 		OpenMap();
 		Tap("Action", MenuType.League);
 		Tap("Select", MenuType.PlaneSelect);
@@ -173,6 +175,7 @@ public class LeagueTests
 		Assert.Equal(MenuType.Landing, ActiveMenu);
 
 		OpenMap();
+		EngineHost.Advance(1f);
 		EventResultType? result = ProfileManager.GetEventResult(rookie, rookie.events[0]);
 		Assert.True(result > EventResultType.None);
 		Assert.Equal((int)result + "/15", League.starCount.count.GetComponent<UILabel>().text);
