@@ -62,6 +62,7 @@ namespace Host
 			var next = Element(card, false);
 			var leagues = Element(Kit.Button(go, "Leagues", landing, "OnLeague"), false);
 			var options = Element(Kit.Button(go, "Options", landing, "OnOptions"), false);
+			var classes = Element(Kit.Button(go, "Classes", landing, "OnClassSelect"), false);
 			var credits = Element(Kit.Button(go, "Credits", landing, "OnCredits"), false);
 
 			var coins = Kit.Make("Coins", go);
@@ -71,7 +72,7 @@ namespace Host
 			panel.attentionTween.enabled = false;
 			var shop = Element(Kit.Button(coins, "Add Coins", panel, "OnClick_Add", "+"), false);
 
-			Chain(play, next, leagues, options, credits, shop);
+			Chain(play, next, leagues, classes, options, credits, shop);
 		}
 
 		// A button as a keyboard/controller-selectable element that clicks when activated.

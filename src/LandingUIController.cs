@@ -36,6 +36,10 @@ public class LandingUIController : MonoBehaviour {
 		TitleUI.Credits();
 	}
 
+	public void OnClassSelect() {
+		TitleUI.ClassSelect();
+	}
+
 	public void OnFacebook() {
 		Application.OpenURL("http://facebook.racer.example");
 		Application.Quit();

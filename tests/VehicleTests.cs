@@ -215,8 +215,7 @@ public class VehicleTests
 	public void AnUnlockedClassOpensItsVehiclesAndALockedOneTakesNoTap()
 	{
 		Start();
-		// No code of the game opens the class select; TitleUI offers it.
-		TitleUI.ClassSelect();
+		Tap("Classes");
 		EngineHost.Advance(2f);
 		var jets = UIMenuRoot.Title.FindMenu(MenuType.ClassSelect).transform.FindChild("Class jets");
 		Assert.False(jets.GetComponent<Collider>().enabled);
