@@ -3,6 +3,7 @@ using System.IO;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // The player's controls during a classic race as the host gives them (the HUD's soft buttons, the keys, the tilt),
 // the pause menu (resume, controls, restart, quit) and an ability fired from the HUD's action button.
@@ -45,20 +46,6 @@ public class ControlsTests
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		EngineHost.Step();
-	}
-
-	static void Until(Func<bool> condition, float seconds)
-	{
-		for (float t = 0f; !condition(); t += EngineHost.frameStep)
-		{
-			Assert.True(t < seconds, "timed out");
-			EngineHost.Step();
-		}
-	}
-
-	static bool GlobalMenuOpen(MenuType type)
-	{
-		return UIMenuRoot.Global.activeMenu != null && UIMenuRoot.Global.activeMenu.type == type;
 	}
 
 	// A pause menu button, then (once the dialog has shown) its "Sure do!".

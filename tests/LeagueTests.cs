@@ -2,6 +2,7 @@ using System.IO;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // League select and the league map as the host runs them: the title's menus, the map scene the League menu
 // loads, the keys and taps of the host.
@@ -26,14 +27,6 @@ public class LeagueTests
 		EngineHost.Step();
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-		EngineHost.Advance(1f);
-	}
-
-	static void Key(KeyCode key)
-	{
-		EngineHost.SetKey(key, true);
-		EngineHost.Step();
-		EngineHost.SetKey(key, false);
 		EngineHost.Advance(1f);
 	}
 

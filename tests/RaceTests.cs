@@ -3,6 +3,7 @@ using System.IO;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // The classic race as the host runs it: from the landing's play button through the track and its HUD to the event
 // summary, then back to the title.
@@ -16,20 +17,6 @@ public class RaceTests
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-	}
-
-	static void Until(Func<bool> condition, float seconds)
-	{
-		for (float t = 0f; !condition(); t += EngineHost.frameStep)
-		{
-			Assert.True(t < seconds, "timed out");
-			EngineHost.Step();
-		}
-	}
-
-	static bool GlobalMenuOpen(MenuType type)
-	{
-		return UIMenuRoot.Global.activeMenu != null && UIMenuRoot.Global.activeMenu.type == type;
 	}
 
 	[Fact]

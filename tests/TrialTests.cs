@@ -4,6 +4,7 @@ using System.IO;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // The time trial and the time extension as the host runs them: each chosen on the league map (the events before it
 // completed), flown alone to the event summary; then the rules their results rest on (lap-time and distance
@@ -21,28 +22,6 @@ public class TrialTests
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		EngineHost.Advance(1f);
-	}
-
-	static void Key(KeyCode key)
-	{
-		EngineHost.SetKey(key, true);
-		EngineHost.Step();
-		EngineHost.SetKey(key, false);
-		EngineHost.Advance(1f);
-	}
-
-	static void Until(Func<bool> condition, float seconds)
-	{
-		for (float t = 0f; !condition(); t += EngineHost.frameStep)
-		{
-			Assert.True(t < seconds, "timed out");
-			EngineHost.Step();
-		}
-	}
-
-	static bool GlobalMenuOpen(MenuType type)
-	{
-		return UIMenuRoot.Global.activeMenu != null && UIMenuRoot.Global.activeMenu.type == type;
 	}
 
 	// The league's event at index from its map node (the events before it completed), through plane select to the
