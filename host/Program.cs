@@ -153,6 +153,15 @@ static class Program
 			if (go.name == name && (collider == null || collider.enabled) && (found == null || (found.GetComponent<Collider>() == null && collider != null)))
 				found = go;
 		}
+		// Else the button whose caption `screen` shows as that text.
+		if (found == null)
+			foreach (var go in EngineHost.AllActiveObjects())
+			{
+				var collider = go.GetComponent<Collider>();
+				var label = go.GetComponentInChildren<UILabel>();
+				if (collider != null && collider.enabled && label != null && label.text == name)
+					return go;
+			}
 		return found;
 	}
 
