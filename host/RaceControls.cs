@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 using UnityEngine;
 
 namespace Host
@@ -43,7 +42,7 @@ namespace Host
 			box.size = new Vector3(across, across, 4f);
 			box.isTrigger = true;
 			var trackPad = go.AddComponent<TrackPad>();
-			trackPad.deformSources = new List<MeshDeformCurve.MeshDeformConfig> { PadPart(go, "Pad Base"), PadPart(go, "Pad Gate") };
+			trackPad.deformSources = new List<MeshDeformCurve.MeshDeformConfig> { TrackBuilder.PadPart(go, "Pad Base"), TrackBuilder.PadPart(go, "Pad Gate") };
 			var pad = go.AddComponent<PowerupPad>();
 			pad.abilityList = new List<AbilityConfig> { ability };
 			// Back soon after a racer takes it, for the next one close behind.
@@ -56,22 +55,7 @@ namespace Host
 			pad.color = new Color(1f, 0.6f, 0f, 0.5f);
 			pad.hitColor = Color.white;
 			pad.colorCurve = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
-			FieldInfo mask = typeof(Collectable).GetField("collectionMask", BindingFlags.Instance | BindingFlags.NonPublic);
-			mask.SetValue(pad, Enum.ToObject(mask.FieldType, 3)); // Player | AI
-		}
-
-		static MeshDeformCurve.MeshDeformConfig PadPart(GameObject pad, string name)
-		{
-			var go = Kit.Make(name, pad);
-			var config = new MeshDeformCurve.MeshDeformConfig();
-			config.sourceMesh = new Mesh();
-			config.deformMesh = new Mesh();
-			config.meshFilter = go.AddComponent<MeshFilter>();
-			config.meshFilter.sharedMesh = config.deformMesh;
-			config.material = Kit.BlankMaterial(name);
-			go.AddComponent<MeshRenderer>().sharedMaterial = config.material;
-			config.instance = go;
-			return config;
+			TrackBuilder.CollectedByAll(pad);
 		}
 
 		/// <summary>`racer`: the race's state, the control mode and camera, then a line for each racer, the player first.</summary>

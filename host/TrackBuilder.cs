@@ -314,12 +314,18 @@ namespace Host
 			boost.colorCurve = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
 			boost.scaleCurve = AnimationCurve.Linear(0f, 1f, 1f, 1f);
 			boost.alphaCurve = AnimationCurve.Linear(0f, 1f, 1f, 1f);
-			FieldInfo mask = typeof(Collectable).GetField("collectionMask", BindingFlags.Instance | BindingFlags.NonPublic);
-			mask.SetValue(boost, Enum.ToObject(mask.FieldType, 3)); // Player | AI
+			CollectedByAll(boost);
 			return boostPadPrefab = pad;
 		}
 
-		static MeshDeformCurve.MeshDeformConfig PadPart(GameObject pad, string name)
+		// A pad that the player and the AI both collect (its serialized collection mask, Player | AI).
+		internal static void CollectedByAll(Collectable pad)
+		{
+			FieldInfo mask = typeof(Collectable).GetField("collectionMask", BindingFlags.Instance | BindingFlags.NonPublic);
+			mask.SetValue(pad, Enum.ToObject(mask.FieldType, 3));
+		}
+
+		internal static MeshDeformCurve.MeshDeformConfig PadPart(GameObject pad, string name)
 		{
 			var go = Kit.Make(name, pad);
 			var config = new MeshDeformCurve.MeshDeformConfig();
