@@ -590,7 +590,8 @@ namespace Host
 			var menu = Kit.Menu(MenuType.BoostShop, Global);
 			var go = menu.gameObject;
 			var controller = go.AddComponent<BoostShopUIController>();
-			menu.defaultControlGroup = Group(go, Global);
+			// No back: the race waits for the shop's Race button.
+			menu.defaultControlGroup = Group(go, null);
 			Kit.Label(go, "Title", "Boosts");
 			// The player's coins, which pulse when a boost costs more.
 			CurrencyPanel(go);
@@ -631,12 +632,10 @@ namespace Host
 			}
 		}
 
-		// The race's intro, skipped by a tap. Nothing in the code opens the boost shop, yet it is a Global menu
-		// whose "Race" button only closes it, and PreStart's ClearBoosts empties the boosts held, so it opens
-		// after that: as the trap's back target, when the intro ends (skipped or played out), before the countdown.
+		// The race's intro, skipped by a tap.
 		static void InputTrap()
 		{
-			var menu = Kit.Menu(MenuType.InputTrap, Global, MenuType.BoostShop);
+			var menu = Kit.Menu(MenuType.InputTrap, Global);
 			var go = menu.gameObject;
 			var controller = go.AddComponent<InputTrapUIController>();
 			// The controller takes the action, start and action 2 on its own object.

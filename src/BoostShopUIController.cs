@@ -17,6 +17,7 @@ public class BoostShopUIController : MonoBehaviour {
 		if(!starting) {
 			starting = true;
 			GlobalUI.Back(false);
+			RaceController.Instance.StartRace();
 		}
 	}
 }

@@ -6,8 +6,8 @@ using UnityEngine;
 
 /// <summary>
 /// Owns the intro and race cameras: plays the track's intro paths in order, lets the player skip
-/// them, then switches to the race camera and sets the race to Countdown after countdownDelay
-/// seconds.
+/// them, then switches to the race camera and opens the boost shop after countdownDelay
+/// seconds; the shop's Race button sets the race to Countdown.
 /// </summary>
 public class CameraController : MonoBehaviour
 {
@@ -431,7 +431,8 @@ public class CameraController : MonoBehaviour
 		// before the countdown starts.
 		yield return new WaitForSeconds(countdownDelay);
 
-		RaceController.Instance.state = RaceControllerState.Countdown;
+		// The boost shop comes before the countdown: its Race button starts the race (RaceController.StartRace).
+		GlobalUI.BoostShop();
 	}
 
 	#endregion // Methods

@@ -31,7 +31,7 @@ public class DevProfile : BaseDevMenu
 
         if (DevManager.MenuButton("Add 100 credits"))
         {
-            
+            ShopService.AddSoftCurrency(100);
         }
 
         // Only one of the two buttons is drawn, depending on the current state.

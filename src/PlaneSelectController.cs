@@ -153,6 +153,8 @@ public class PlaneSelectController : MonoBehaviour {
 	}
 	
 	public void Select() {
+		// The plane selected (or bought) is the one the carousel opens on next time.
+		ProfileManager.SetCurrentVehicle(PlayState.current.activeLeague, currentVehicle);
 		fsm.SendEvent(Events.SELECT);
 	}
 	

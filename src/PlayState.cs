@@ -5,6 +5,7 @@ using System.Collections.Generic;
 public class PlayState
 {
 	private League _activeLeague;
+	private AbstractEvent _activeEvent;
 
 	public static PlayState current { get; private set; }
 
@@ -24,7 +25,8 @@ public class PlayState
 	/// false only if the default is also null.
 	/// </summary>
 	public League activeLeague { get { return (_activeLeague == null) ? ServiceManager.Settings.defaultLeague : _activeLeague; } set { _activeLeague = value; } }
-	public AbstractEvent activeEvent { get; private set; }
+	// Likewise the event falls back to the settings default when none is chosen (the class select clears it).
+	public AbstractEvent activeEvent { get { return (_activeEvent == null) ? ServiceManager.Settings.defaultEvent : _activeEvent; } private set { _activeEvent = value; } }
     public EventResult activeEventResult { get; private set; }
 	public VehicleClass activeVehicleClass { get; private set; }
     public Vehicle activeVehicle { get; private set; }

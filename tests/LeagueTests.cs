@@ -160,7 +160,8 @@ public class LeagueTests
 		Tap("Action", MenuType.League);
 		Tap("Select", MenuType.PlaneSelect);
 		Tap("Race", MenuType.PlaneSelect);
-		EngineHost.Advance(100f);
+		Play.RaceFromBoostShop();
+		EngineHost.Advance(90f);
 		Tap("Skip");
 		EngineHost.Advance(5f);
 		Tap("Continue");

@@ -22,6 +22,14 @@ static class Play
 		EngineHost.Advance(1f);
 	}
 
+	// The boost shop opens after the race's intro; its Race button starts the countdown, and racing follows.
+	public static void RaceFromBoostShop()
+	{
+		Until(() => GlobalMenuOpen(MenuType.BoostShop), 30f);
+		UIMenuRoot.Global.activeMenu.transform.FindChild("Race").SendMessage("OnClick");
+		Until(() => RaceController.Instance.state == RaceControllerState.Racing, 10f);
+	}
+
 	public static bool GlobalMenuOpen(MenuType type)
 	{
 		return UIMenuRoot.Global.activeMenu != null && UIMenuRoot.Global.activeMenu.type == type;

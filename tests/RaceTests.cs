@@ -27,6 +27,7 @@ public class RaceTests
 		int startCoins = ProfileManager.GetSoftCurrency();
 
 		Tap("Play Now");
+		RaceFromBoostShop();
 		Until(() => GlobalMenuOpen(MenuType.EventOver), 150f);
 		var race = RaceController.Instance;
 		var classic = Assert.IsType<ClassicRaceEvent>(race.currentEvent);

@@ -22,12 +22,11 @@ public class ServicesTests
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
 
-	// From the landing's Play Now to the racing state (the intro, the countdown).
+	// From the landing's Play Now to the racing state (the intro, the boost shop, the countdown).
 	static void PlayNow()
 	{
 		Tap("Play Now");
-		EngineHost.Advance(20f);
-		Assert.Equal(RaceControllerState.Racing, RaceController.Instance.state);
+		Play.RaceFromBoostShop();
 	}
 
 	// A click on the OnGUI button of that label, as the host's tap gives it.
@@ -174,12 +173,13 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void DevMenuProfilePageResetsTheProfile()
+	public void DevMenuProfilePageAddsCreditsAndResetsTheProfile()
 	{
 		Start(false, true);
 		EngineHost.Advance(10f);
-		ShopService.AddSoftCurrency(500);
 		Click("Profile");
+		Click("Add 100 credits");
+		Assert.Equal(100, ProfileManager.GetSoftCurrency());
 		Click("Unlock Doubler");
 		Assert.True(ProfileManager.doubleUnlocked);
 		Assert.Contains("Doubler: Unlocked", EngineHost.guiLines);

@@ -173,15 +173,18 @@ public class ShopTests
 		Assert.True(OptionsManager.GetMusic());
 	}
 
-	// The race's intro ends in the boost shop; a boost bought there fires its ability when racing starts.
+	// The race's intro ends in the boost shop, before the countdown; a boost bought there fires its ability when racing starts.
 	static Racer RaceWithBoost(string boost)
 	{
 		Tap("Play Now", 3f);
 		Tap("Trap", 1f);
-		Assert.Equal(MenuType.BoostShop, UIMenuRoot.Global.activeMenu.type);
+		Play.Until(() => Play.GlobalMenuOpen(MenuType.BoostShop), 5f);
 		// A second tap on a boost held does not charge again.
 		Tap(boost, 0.5f);
 		Tap(boost, 0.5f);
+		// The race waits for the shop however long the player stays.
+		EngineHost.Advance(20f);
+		Assert.Equal(RaceControllerState.PreStart, RaceController.Instance.state);
 		Tap("Race", 0.1f);
 		Assert.False(UIMenuRoot.Global.isOpen);
 		var race = RaceController.Instance;

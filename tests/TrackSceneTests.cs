@@ -14,11 +14,7 @@ public class TrackSceneTests
 		EngineHost.Advance(10f);
 		GameObject play = EngineHost.AllActiveObjects().Find(o => o.name == "Play Now" && o.GetComponent<Collider>() != null);
 		play.SendMessage("OnClick");
-		for (float t = 0f; RaceController.Instance == null || RaceController.Instance.state != RaceControllerState.Racing; t += EngineHost.frameStep)
-		{
-			Assert.True(t < 30f, "timed out");
-			EngineHost.Step();
-		}
+		Play.RaceFromBoostShop();
 		EngineHost.Advance(2f);
 
 		// Each racer's shadow is where its ray down meets a surface: active, about a hover height below it.

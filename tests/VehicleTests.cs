@@ -91,6 +91,9 @@ public class VehicleTests
 		Start();
 		Assert.True(ProfileManager.isVehicleUnlocked(kestrel));
 		Assert.Equal(50, ProfileManager.GetSoftCurrency());
+		// The carousel opens on the plane last chosen.
+		OpenHangar();
+		Assert.Same(kestrel, Active);
 	}
 
 	[Fact]
@@ -212,7 +215,7 @@ public class VehicleTests
 	}
 
 	[Fact]
-	public void AnUnlockedClassOpensItsVehiclesAndALockedOneTakesNoTap()
+	public void AnUnlockedClassOpensItsVehiclesThatRaceTheDefaultEventAndALockedOneTakesNoTap()
 	{
 		Start();
 		Tap("Classes");
@@ -225,6 +228,13 @@ public class VehicleTests
 		Assert.Equal(MenuType.PlaneSelect, UIMenuRoot.Title.activeMenu.type);
 		Assert.Same(ServiceManager.Settings.vehicleClasses[0], PlayState.current.activeVehicleClass);
 		Assert.Same(swift, Active);
+
+		// No event is chosen on this path: the race is the settings' default event.
+		Tap("Select");
+		Tap("Race");
+		EngineHost.Advance(5f);
+		Assert.Equal("Track1", Application.loadedLevelName);
+		Assert.Same(ServiceManager.Settings.defaultEvent, RaceController.Instance.currentEvent);
 	}
 
 	[Fact]
