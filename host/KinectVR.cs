@@ -1,5 +1,5 @@
 // The VR and Kinect build's parts beyond its first scenes: the track's sky with its VR rig, the dialog's
-// buttons answering a raised hand (KinectButtonBinding), and the host's `kinect` command, which plays the
+// buttons answering a raised hand (KinectButtonBinding, with its KinectCountdown), and the host's `kinect` command, which plays the
 // Kinect user:
 //   kinect                      prints what the game reads from the Kinect (and the player's plane's steering)
 //   kinect user                 a user steps in front of the sensor (standing, hands by the hips)
@@ -41,7 +41,8 @@ namespace Host
 		}
 
 		// In the Kinect build a dialog is answered by raising a hand for a second: the right hand for
-		// the single action and the first of two, the left hand for the second.
+		// the single action and the first of two, the left hand for the second. Each button's KinectCountdown
+		// shows which hand to raise while waiting, then the hold's progress.
 		public static void BindDialog(DialogManager dialog)
 		{
 			if (!kinectBuild)
@@ -53,7 +54,17 @@ namespace Host
 
 		static void Bind(ControlButton button, KinectButtonBinding.GestureType gesture)
 		{
-			button.gameObject.AddComponent<KinectButtonBinding>().gesture = gesture;
+			var binding = button.gameObject.AddComponent<KinectButtonBinding>();
+			binding.gesture = gesture;
+			var countdown = Kit.Make<KinectCountdown>("Kinect Countdown", button.gameObject);
+			countdown.binding = binding;
+			countdown.waitingElements = Kit.Label(countdown.gameObject, "Waiting", "Raise your hand").gameObject;
+			countdown.activatingElements = Kit.Label(countdown.gameObject, "Activating", "Hold").gameObject;
+			countdown.fill = Kit.Sprite(countdown.activatingElements, "Fill");
+			countdown.leftHandIcon = Kit.Sprite(countdown.gameObject, "Left Hand");
+			Kit.Label(countdown.leftHandIcon.gameObject, "Label", "(left hand)");
+			countdown.rightHandIcon = Kit.Sprite(countdown.gameObject, "Right Hand");
+			Kit.Label(countdown.rightHandIcon.gameObject, "Label", "(right hand)");
 		}
 
 		public static void Command(string[] words)

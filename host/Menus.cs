@@ -96,6 +96,11 @@ namespace Host
 			controller.leagueTitle = Kit.Label(go, "League Title", "");
 			// The league's map scene is parented here (LeagueUIController.SetActiveMap).
 			controller.mapSpawn = Kit.Make("Map Spawn", go).transform;
+			// The map's camera, which follows the focused node (LeagueUIController hands it the map).
+			var follower = Kit.Make<LeagueCameraFollower>("Map Camera", go);
+			follower.gameObject.AddComponent<Camera>();
+			follower.speed = 5f;
+			follower.lerp = true;
 
 			var stars = Kit.Make<StarCount>("Star Count", go);
 			Kit.Label(stars.gameObject, "Caption", "Stars");

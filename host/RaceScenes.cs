@@ -152,7 +152,8 @@ namespace Host
 
 		static void Progress(GameObject hud)
 		{
-			var go = Kit.Make("Progress", hud, false);
+			// Saved active: its TweenToggle hides it at Start, until the player's first lap shows it.
+			var go = Kit.Make("Progress", hud);
 			go.AddComponent<TweenAlpha>().enabled = false;
 			var progress = go.AddComponent<RaceProgressHUD>();
 			var background = Kit.Sprite(go, "Progress Bar");

@@ -18,6 +18,8 @@ namespace Host
 			DevScenes.devBuild = dev;
 			EngineHost.prefsPath = prefsPath;
 			OVRDevice.HeadsetPresent = vr;
+			// The phones the game is made for have a gyroscope: TiltController reads its gravity.
+			SystemInfo.supportsGyroscope = true;
 			Register(vr);
 			EngineHost.LoadFirstScene();
 		}
@@ -63,7 +65,7 @@ namespace Host
 			builders[name] = () => { build(); more(); };
 		}
 
-		// The splash screens fade in and out through maskAlpha, then the title loads. The services live here.
+		// The splash screens fade in and out through maskAlpha, then the title loads; a tap skips them. The services live here.
 		static void Splash(bool vr)
 		{
 			Services.Build(vr);
@@ -84,6 +86,13 @@ namespace Host
 			}
 			Kit.Set(splash, "uiCamera", Kit.Make<Camera>("Camera", go));
 			Kit.Set(splash, "ovrCameraController", Kit.Make<OVRCameraController>("OVRCameraController", go));
+			// A screen-wide catcher: a tap skips the splash (SplashController.OnSkip).
+			var skip = Kit.Make("Skip", go);
+			skip.AddComponent<BoxCollider>();
+			var pass = skip.AddComponent<UIEventPass>();
+			pass.trigger = UIEventPass.Trigger.OnClick;
+			pass.target = go;
+			pass.methodName = "OnSkip";
 			go.SetActive(true);
 		}
 

@@ -19,8 +19,13 @@ public class RaceProgressHUD : BaseHUD
     public override void Show()
     {
         // Show only subscribes to lap events; the bar appears on the player's first lap
-        // completion. Repeated Show calls add the handler again, and nothing unsubscribes it.
+        // completion. Repeated Show calls add the handler again; OnDestroy unsubscribes it.
         Racer.OnLapComplete += OnLapComplete;
+    }
+
+    private void OnDestroy()
+    {
+        Racer.OnLapComplete -= OnLapComplete;
     }
 
     private void OnLapComplete(Racer racer, int nextLap)

@@ -102,10 +102,14 @@ public class ControlsTests
 		Tap("Steer Left", 0.3f);
 		Assert.Equal(0f, player.inputSteer);
 		float lateral = RaceControls.Lateral(player);
-		EngineHost.SetAcceleration(new Vector3(0.5f, 0f, -0.85f));
-		EngineHost.Advance(2f);
-		Assert.True(player.inputSteer > 0f);
-		Assert.True(RaceControls.Lateral(player) > lateral + 0.5f);
+		// The device's gyroscope gives the gravity, as the `tilt` command sets it.
+		EngineHost.SetGyroGravity(new Vector3(0.3f, 0f, -0.95f));
+		EngineHost.Advance(1f);
+		Assert.True(player.inputSteer > 0.25f);
+		Assert.True(RaceControls.Lateral(player) > lateral + 5f);
+		// The player's first lap showed the restarted race's progress bar: the last race's HUD no longer answers.
+		Until(() => player.CurrentLap > 0, 10f);
+		Assert.Contains(EngineHost.AllActiveObjects(), o => o.GetComponent<RaceProgressHUD>() != null);
 	}
 
 	[Fact]

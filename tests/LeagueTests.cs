@@ -86,6 +86,8 @@ public class LeagueTests
 		// Nothing beyond a locked node: the reward is not open yet.
 		Key(KeyCode.DownArrow);
 		Assert.Equal("Node Gate", Selected);
+		// The map's camera has followed the focus to the gate.
+		Assert.True(Vector3.Distance(LeagueCameraFollower.Instance.transform.position, League.activeMap.currentNode.transform.position) < 0.05f * LeagueMapController.CellSize);
 		Tap("Move Right", MenuType.League);
 		Assert.Equal("Node Gate", Selected);
 		Tap("Action", MenuType.League);

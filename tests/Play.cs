@@ -26,6 +26,7 @@ static class Play
 	public static void RaceFromBoostShop()
 	{
 		Until(() => GlobalMenuOpen(MenuType.BoostShop), 30f);
+		EngineHost.Step();
 		UIMenuRoot.Global.activeMenu.transform.FindChild("Race").SendMessage("OnClick");
 		Until(() => RaceController.Instance.state == RaceControllerState.Racing, 10f);
 	}

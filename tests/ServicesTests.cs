@@ -144,9 +144,15 @@ public class ServicesTests
 		Hands(new Vector3(-300f, 700f, 2000f), new Vector3(300f, 0f, 2000f));
 		EngineHost.Advance(1.5f);
 		Assert.True(DialogManager.isOpen);
+		// The Ok's countdown shows the right hand to raise, then the hold's progress.
+		var countdown = DialogManager.Instance.actionSingle.GetComponentInChildren<KinectCountdown>();
+		Assert.True(countdown.waitingElements.activeSelf && countdown.rightHandIcon.gameObject.activeSelf);
+		Assert.False(countdown.leftHandIcon.gameObject.activeSelf);
 		Hands(new Vector3(-300f, 0f, 2000f), new Vector3(300f, 700f, 2000f));
 		EngineHost.Advance(0.5f);
 		Assert.True(DialogManager.isOpen);
+		Assert.True(countdown.activatingElements.activeSelf);
+		Assert.InRange(countdown.fill.fillAmount, 0.4f, 0.7f);
 		EngineHost.Advance(1f);
 		Assert.False(DialogManager.isOpen);
 	}

@@ -41,6 +41,17 @@ public class StartTests
 		Assert.Equal("Title", PlaylistCurrent());
 	}
 
+	[Fact]
+	public void ATapSkipsTheSplash()
+	{
+		Scenes.Start(Path.Combine(Directory.CreateTempSubdirectory().FullName, "PlayerPrefs.txt"), false);
+		EngineHost.Advance(0.5f);
+		Assert.Equal("Splash", Application.loadedLevelName);
+		Tap("Skip");
+		EngineHost.Step(2);
+		Assert.Equal("Title", Application.loadedLevelName);
+	}
+
 	static string PlaylistCurrent()
 	{
 		return Object.FindObjectOfType<PlaylistController>().CurrentPlaylist.playlistName;

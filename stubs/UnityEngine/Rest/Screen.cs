@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (4.x): Screen, SystemInfo and Social. The screen is a 1280x720 one;
-// the device has no gyroscope; no social platform user signs in.
+// the device has a gyroscope if the host says so; no social platform user signs in.
 using System;
 using UnityEngine.SocialPlatforms;
 
