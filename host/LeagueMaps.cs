@@ -10,7 +10,7 @@
 //                       '------.          (a corner connector)
 //   row 2:                   league node (the next league, or the first from the last league)
 //
-// The gate opens for GateCost stars; the reward (the league's own reward) is claimed for the same
+// The gate opens for its scene's star cost; the reward (the league's own reward) is claimed for the same
 // cost; the league node unlocks its league once the reward is claimed, and its action goes back to
 // league select with that league chosen. The editor placed the connectors (NodeConnector.Place)
 // when the scene was saved; the builder does the same. Art is blank; each node has a label with its
@@ -27,32 +27,15 @@ namespace Host
 		const NodeController.NodeDirection Left = NodeController.NodeDirection.Left;
 		const NodeController.NodeDirection Right = NodeController.NodeDirection.Right;
 
+		// Each map scene with its gate's (and reward's) star cost: more than one event can give (3 stars), on top of
+		// the 9 stars of the first league's three events, as stars are counted over all leagues.
 		public static void Register()
 		{
-			foreach (var scene in new[] { "LeagueMap1", "LeagueMap2" })
-			{
-				var name = scene;
-				Scenes.Add(name, () => Map(name));
-			}
+			Scenes.Add("LeagueMap1", () => Map("LeagueMap1", 4));
+			Scenes.Add("LeagueMap2", () => Map("LeagueMap2", 13));
 		}
 
-		/// <summary>
-		/// The gate's (and the reward's) star cost: more than one event can give (3 stars), on top of
-		/// every star the leagues before this one can give, as stars are counted over all leagues.
-		/// </summary>
-		public static int GateCost(League league)
-		{
-			int cost = 4;
-			foreach (League other in ServiceManager.Settings.leagues)
-			{
-				if (other == league)
-					break;
-				cost += ProfileManager.GetStarMax(other);
-			}
-			return cost;
-		}
-
-		static void Map(string scene)
+		static void Map(string scene, int gateCost)
 		{
 			var leagues = ServiceManager.Settings.leagues;
 			int index = leagues.FindIndex(l => l.scene == scene);
@@ -89,13 +72,13 @@ namespace Host
 			var gate = Node(root, "Gate", 0, 1);
 			var gateNode = gate.gameObject.AddComponent<GateNode>();
 			gateNode.gateId = league.id + "_gate";
-			gateNode.openCost = GateCost(league);
+			gateNode.openCost = gateCost;
 			Straight(map, first, Down, gate);
 
 			var reward = Node(root, "Bonus", 1, 1);
 			var rewardNode = reward.gameObject.AddComponent<RewardNode>();
 			rewardNode.reward = league.reward;
-			rewardNode.claimCost = GateCost(league);
+			rewardNode.claimCost = gateCost;
 			Straight(map, gate, Right, reward);
 
 			var back = Node(root, next.title, 2, 2);

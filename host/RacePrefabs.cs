@@ -8,8 +8,8 @@ namespace Host
 {
 	public static class RacePrefabs
 	{
-		// The track's surfaces (the racers' shadows fall on them) and the racers.
-		public const int TrackLayer = 8;
+		// The track's surfaces (the racers' shadows fall on them) and the racers: the project's user layers.
+		public const int TrackLayer = 10;
 		public const int RacerLayer = 9;
 
 		// Racer.hoverHeight: how far above the surface a racer flies (the track's spawnHeight too).

@@ -20,6 +20,11 @@ namespace Host
 			OVRDevice.HeadsetPresent = vr;
 			// The phones the game is made for have a gyroscope: TiltController reads its gravity.
 			SystemInfo.supportsGyroscope = true;
+			// The project's user layers (its settings): the title's 3D menus (VehicleModelController asks for it by
+			// name), the racers and the track.
+			EngineHost.SetLayerName(8, "Title UI");
+			EngineHost.SetLayerName(RacePrefabs.RacerLayer, "Racer");
+			EngineHost.SetLayerName(RacePrefabs.TrackLayer, "Track");
 			Register(vr);
 			EngineHost.LoadFirstScene();
 		}
@@ -28,8 +33,8 @@ namespace Host
 		{
 			KinectVR.kinectBuild = vr;
 			Add("Splash", () => Splash(vr));
-			Add("TailDriftVRBootstrapScene", () => VRBootstrap(vr));
-			Add("TailDriftKinectCalibrateScene", KinectCalibrate);
+			Add("VRBootstrap", () => VRBootstrap(vr));
+			Add("KinectCalibrate", KinectCalibrate);
 			Add(Title, TitleScenes.Title);
 			Add(MenuType.Landing.ToString(), TitleScenes.Landing);
 			Menus.Register();
@@ -40,7 +45,7 @@ namespace Host
 			if (DevScenes.devBuild)
 				DevScenes.Register();
 			if (vr)
-				EngineHost.SetBuildScenes("TailDriftVRBootstrapScene", "TailDriftKinectCalibrateScene", Title);
+				EngineHost.SetBuildScenes("VRBootstrap", "KinectCalibrate", Title);
 			else
 				EngineHost.SetBuildScenes("Splash", Title);
 		}
@@ -107,7 +112,7 @@ namespace Host
 		// The manager and the Kinect are kept for the rest of the run (the races steer from the Kinect).
 		static void KinectCalibrate()
 		{
-			var ovr = Kit.Make("TailDriftOVRManager");
+			var ovr = Kit.Make("OVR Manager");
 			Object.DontDestroyOnLoad(ovr);
 			ovr.AddComponent<SystemPrefab>();
 			ovr.AddComponent<OVRDevice>();

@@ -138,7 +138,6 @@ public class LeagueTests
 		ProfileManager.CompleteEvent(rookie, rookie.events[0], EventResultType.ThreeStar);
 		OpenMap();
 		Key(KeyCode.DownArrow);
-		Assert.Equal(4, LeagueMaps.GateCost(rookie));
 		Key(KeyCode.Return);
 		Assert.False(ProfileManager.isGateOpen(rookie, rookie.id + "_gate"));
 		Assert.Equal("Locked", League.nodeDetails.title.text);

@@ -95,7 +95,7 @@ public class ServicesTests
 		Start(true);
 		ZigInput.SetSensor(true);
 		EngineHost.Advance(5f);
-		Assert.Equal("TailDriftKinectCalibrateScene", Application.loadedLevelName);
+		Assert.Equal("KinectCalibrate", Application.loadedLevelName);
 
 		ZigInput.SetUser(true);
 		EngineHost.Advance(4f);

@@ -21,16 +21,15 @@ public static class NGUITools
 	}
 
 	/// <summary>
-	/// An enabled camera, on an active object, whose culling mask takes the layer; one whose own
-	/// object is on that layer first (cameras render every layer unless told otherwise). Null if none.
+	/// An enabled camera, on an active object (cameras render every layer); one whose own object is
+	/// on that layer first. Null if none.
 	/// </summary>
 	public static Camera FindCameraForLayer(int layer)
 	{
-		int mask = 1 << layer;
 		Camera found = null;
 		foreach (Camera cam in Object.FindObjectsOfType<Camera>())
 		{
-			if (cam == null || !cam.enabled || (cam.cullingMask & mask) == 0) continue;
+			if (cam == null || !cam.enabled) continue;
 			if (cam.gameObject.layer == layer) return cam;
 			if (found == null) found = cam;
 		}

@@ -6,9 +6,6 @@ using UnityEngine;
 
 public class UIButtonColor : MonoBehaviour
 {
-	/// <summary>The object whose widget takes the button's colour; this object if left empty.</summary>
-	public GameObject tweenTarget;
-
 	[SerializeField] Color mDefaultColor = Color.white;
 	bool mInitDone;
 	UIWidget mWidget;
@@ -40,8 +37,7 @@ public class UIButtonColor : MonoBehaviour
 	void OnInit()
 	{
 		mInitDone = true;
-		if (tweenTarget == null) tweenTarget = gameObject;
-		mWidget = tweenTarget.GetComponent<UIWidget>();
+		mWidget = GetComponent<UIWidget>();
 		if (mWidget != null) mDefaultColor = mWidget.color;
 	}
 

@@ -1,5 +1,5 @@
-// Stand-in for the NGUI plug-in (3.x): UIGrid. Reposition lays the active children out in cells
-// of cellWidth x cellHeight, maxPerLine to a line (0: one line), in the sorting order asked for.
+// Stand-in for the NGUI plug-in (3.x): UIGrid. Reposition lays the active children out in one line
+// of cells (cellWidth apart across, cellHeight down), in the sorting order asked for.
 // animateSmoothly is kept, but children are placed at once (NGUI springs them there).
 using System.Collections.Generic;
 using UnityEngine;
@@ -22,11 +22,9 @@ public class UIGrid : MonoBehaviour
 
 	public Arrangement arrangement = Arrangement.Horizontal;
 	public Sorting sorting = Sorting.None;
-	public int maxPerLine = 0;
-	public float cellWidth = 200f;
+	const float cellWidth = 200f;
 	public float cellHeight = 200f;
 	public bool animateSmoothly = false;
-	public bool hideInactive = true;
 
 	void Start()
 	{
@@ -41,7 +39,7 @@ public class UIGrid : MonoBehaviour
 		for (int i = 0; i < myTrans.childCount; ++i)
 		{
 			Transform t = myTrans.GetChild(i);
-			if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
+			if (t.gameObject.activeSelf) list.Add(t);
 		}
 
 		if (sorting == Sorting.Alphabetic)
@@ -52,18 +50,13 @@ public class UIGrid : MonoBehaviour
 			list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
 
 		int x = 0;
-		int y = 0;
 		foreach (Transform t in list)
 		{
 			float z = t.localPosition.z;
 			t.localPosition = (arrangement == Arrangement.Horizontal)
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
+				? new Vector3(cellWidth * x, 0f, z)
+				: new Vector3(0f, -cellHeight * x, z);
+			++x;
 		}
 	}
 }

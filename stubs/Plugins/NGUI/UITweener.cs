@@ -1,22 +1,13 @@
 // Stand-in for the NGUI plug-in (3.x): UITweener, the base of the tweens. A tween runs over
-// frames in its Update (on Time.deltaTime, or unscaled time if ignoreTimeScale, NGUI's default),
+// frames in its Update (on unscaled time, as NGUI's tweens ignore the time scale by default),
 // after a delay counted from its first step, moving its factor linearly from 0 to 1 (forward) or
-// 1 to 0 (reverse) in duration seconds and applying the value to its target. A Once tween that
-// reaches its end disables itself and then runs onFinished; Loop and PingPong tweens go on.
+// 1 to 0 (reverse) in duration seconds and applying the value to its target. A tween that
+// reaches its end disables itself and then runs onFinished.
 using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style
-	{
-		Once,
-		Loop,
-		PingPong,
-	}
-
-	public Style style = Style.Once;
-	public bool ignoreTimeScale = true;
 	public float delay = 0f;
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -61,8 +52,8 @@ public abstract class UITweener : MonoBehaviour
 
 	void Update()
 	{
-		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-		float time = ignoreTimeScale ? Time.realtimeSinceStartup : Time.time;
+		float delta = Time.unscaledDeltaTime;
+		float time = Time.realtimeSinceStartup;
 
 		if (!mStarted)
 		{
@@ -73,26 +64,7 @@ public abstract class UITweener : MonoBehaviour
 
 		mFactor += amountPerDelta * delta;
 
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-		}
-		else if (style == Style.PingPong)
-		{
-			if (mFactor > 1f)
-			{
-				mFactor = 1f - (mFactor - Mathf.Floor(mFactor));
-				mAmountPerDelta = -mAmountPerDelta;
-			}
-			else if (mFactor < 0f)
-			{
-				mFactor = -mFactor;
-				mFactor -= Mathf.Floor(mFactor);
-				mAmountPerDelta = -mAmountPerDelta;
-			}
-		}
-
-		if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
+		if (duration == 0f || mFactor > 1f || mFactor < 0f)
 		{
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);

@@ -18,7 +18,7 @@ namespace HutongGames.PlayMaker
 	public abstract class FsmStateAction
 	{
 		/// <summary>True once the action has called Finish since its state was last entered.</summary>
-		public bool Finished { get; internal set; }
+		internal bool Finished { get; set; }
 
 		public virtual void OnEnter() { }
 

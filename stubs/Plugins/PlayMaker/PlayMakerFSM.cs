@@ -1,10 +1,10 @@
 // Stand-in for the PlayMaker plug-in (Hutong Games): PlayMakerFSM, the component that runs a state graph.
 // In the game the graph was scene data made in PlayMaker's editor; here the host builds it in code with
-// AddState / AddTransition / AddGlobalTransition / startState (host-facing: nothing in src/ calls them).
+// AddState / AddTransition / startState (host-facing: nothing in src/ calls them).
 // It runs as PlayMaker does: entering a state calls each action's OnEnter, then OnUpdate every frame
 // until the action finishes, OnExit on every action of the state when it is left; when all of a state's
 // actions have finished the state gets the FINISHED event. SendEvent follows the active state's
-// transition for the event, else a global one. Disabling the component leaves the active state (OnExit)
+// transition for the event. Disabling the component leaves the active state (OnExit)
 // and enabling it again restarts at the start state (PlayMaker's "Reset On Disable").
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
@@ -24,7 +24,6 @@ public class PlayMakerFSM : MonoBehaviour
 	}
 
 	readonly Dictionary<string, State> states = new Dictionary<string, State>();
-	readonly Dictionary<string, string> globalTransitions = new Dictionary<string, string>();
 	State active;
 	bool started;
 	int loops;
@@ -52,12 +51,6 @@ public class PlayMakerFSM : MonoBehaviour
 		states[fromState].transitions[eventName] = toState;
 	}
 
-	/// <summary>Host-facing: the event leads to <paramref name="toState"/> from any state without its own transition for it.</summary>
-	public void AddGlobalTransition(string eventName, string toState)
-	{
-		globalTransitions[eventName] = toState;
-	}
-
 	public void SendEvent(string eventName)
 	{
 		// An event arriving before the first Start (same frame as enabling) starts the FSM first.
@@ -67,7 +60,7 @@ public class PlayMakerFSM : MonoBehaviour
 			return;
 
 		string target;
-		if (!active.transitions.TryGetValue(eventName, out target) && !globalTransitions.TryGetValue(eventName, out target))
+		if (!active.transitions.TryGetValue(eventName, out target))
 			return;
 		GoTo(target);
 	}

@@ -14,8 +14,8 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
+		// A coroutine that yields the operation waits until it is done.
+		internal bool isDone { get; set; }
 	}
 
 	public static class Application
@@ -30,11 +30,8 @@ namespace UnityEngine
 
 		public static void LoadLevel(int index) { Scenes.Request(Scenes.NameOf(index), false, null); }
 		public static void LoadLevel(string name) { Scenes.Request(name, false, null); }
-		public static void LoadLevelAdditive(int index) { Scenes.Request(Scenes.NameOf(index), true, null); }
 		public static void LoadLevelAdditive(string name) { Scenes.Request(name, true, null); }
-		public static AsyncOperation LoadLevelAsync(int index) { return Scenes.RequestAsync(Scenes.NameOf(index), false); }
 		public static AsyncOperation LoadLevelAsync(string levelName) { return Scenes.RequestAsync(levelName, false); }
-		public static AsyncOperation LoadLevelAdditiveAsync(int index) { return Scenes.RequestAsync(Scenes.NameOf(index), true); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { return Scenes.RequestAsync(levelName, true); }
 
 		public static void Quit()
@@ -156,7 +153,6 @@ namespace UnityEngine
 			Engine.RunBuilder(builders[load.name]);
 			if (load.op != null)
 			{
-				load.op.progress = 1f;
 				load.op.isDone = true;
 			}
 			if (!load.additive)

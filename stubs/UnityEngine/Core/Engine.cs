@@ -247,19 +247,11 @@ namespace UnityEngine
 		}
 
 		// To the scripts (MonoBehaviours, enabled or not) of active objects, as the engine does.
-		// direction: 0 the object only, 1 the object and its children, -1 the object and its parents.
+		// direction: 0 the object only, 1 the object and its children.
 		internal static void SendMessage(GameObject go, string name, object value, bool hasValue, SendMessageOptions options, int direction)
 		{
 			bool received = false;
-			List<GameObject> targets;
-			if (direction > 0)
-				targets = Subtree(go);
-			else
-			{
-				targets = new List<GameObject>();
-				for (Transform t = go.transform; t != null; t = direction < 0 ? t.parentTransform : null)
-					targets.Add(t.gameObject);
-			}
+			List<GameObject> targets = direction > 0 ? Subtree(go) : new List<GameObject> { go };
 			foreach (var target in targets)
 			{
 				if (target.destroyed || !target.activeInHierarchy)

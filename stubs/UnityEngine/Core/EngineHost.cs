@@ -94,8 +94,10 @@ namespace UnityEngine
 			Engine.ActivityChanged(before);
 		}
 
+		// A user layer's name, as the project's settings hold it (LayerMask.NameToLayer finds it).
+		public static void SetLayerName(int layer, string name) { LayerMask.s_Names[layer] = name; }
+
 		public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
-		public static void SetAxis(string name, float value) { Input.SetAxis(name, value); }
 		// The device's tilt: from then on one acceleration event a frame carries it.
 		public static void SetAcceleration(Vector3 value) { Input.SetAcceleration(value); }
 		public static void SetGyroGravity(Vector3 value) { Input.Gyro.gravity = value; }

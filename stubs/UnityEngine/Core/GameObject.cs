@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal bool dontDestroyOnLoad;
 		internal bool isPrefab;
 		Transform ownTransform;
-		string ownTag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
 
@@ -31,12 +30,6 @@ namespace UnityEngine
 		public Transform transform { get { return ownTransform; } }
 		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
-
-		public string tag
-		{
-			get { return ownTag; }
-			set { ownTag = value; }
-		}
 
 		public bool activeSelf { get { return active; } }
 
@@ -92,14 +85,6 @@ namespace UnityEngine
 		{
 			foreach (var c in components)
 				if (!c.destroyed && type.IsInstanceOfType(c))
-					return c;
-			return null;
-		}
-
-		public Component GetComponent(string type)
-		{
-			foreach (var c in components)
-				if (!c.destroyed && c.GetType().Name == type)
 					return c;
 			return null;
 		}
@@ -162,40 +147,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, false, options, 0); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, true, options, 0); }
 
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, false, options, 1); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Engine.SendMessage(this, methodName, parameter, true, options, 1); }
-
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, false, options, -1); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, true, options, -1); }
-
-		// The first active object of that name; a name with '/' is a path from a root object.
-		public static GameObject Find(string name)
-		{
-			if (name == null)
-				return null;
-			if (name.IndexOf('/') >= 0)
-			{
-				string path = name.TrimStart('/');
-				int slash = path.IndexOf('/');
-				string first = slash < 0 ? path : path.Substring(0, slash);
-				foreach (var go in Engine.gameObjects)
-				{
-					if (go.destroyed || go.transform.parentTransform != null || go.objectName != first)
-						continue;
-					var t = slash < 0 ? go.transform : go.transform.Find(path.Substring(slash + 1));
-					if (t != null && t.gameObject.activeInHierarchy)
-						return t.gameObject;
-				}
-				return null;
-			}
-			foreach (var go in Engine.gameObjects)
-				if (!go.destroyed && go.objectName == name && go.activeInHierarchy)
-					return go;
-			return null;
-		}
 	}
 }

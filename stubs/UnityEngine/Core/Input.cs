@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (4.x): Input, read from what the host set through EngineHost
-// (keys, axes, the device's tilt). A key's "down" lasts the one frame it went down in.
+// (keys, the device's tilt). A key's "down" lasts the one frame it went down in.
 using System;
 using System.Collections.Generic;
 
@@ -32,7 +32,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
-		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static readonly Gyroscope gyroscope = new Gyroscope();
 		static Vector3 accel = Vector3.zero;
 		static bool hasAccelerometer;
@@ -45,7 +44,6 @@ namespace UnityEngine
 				keys.Remove(key);
 		}
 
-		internal static void SetAxis(string name, float value) { axes[name] = value; }
 		internal static void SetAcceleration(Vector3 value) { accel = value; hasAccelerometer = true; }
 		internal static void EndFrame() { keysDown.Clear(); }
 
@@ -53,7 +51,6 @@ namespace UnityEngine
 		{
 			keys.Clear();
 			keysDown.Clear();
-			axes.Clear();
 			accel = Vector3.zero;
 			hasAccelerometer = false;
 			gyroscope.enabled = false;
@@ -63,12 +60,9 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 
-		// An axis the host set; else "Horizontal"/"Vertical" from the arrow and WASD keys, as the default input settings.
+		// "Horizontal"/"Vertical" from the arrow and WASD keys, as the default input settings.
 		public static float GetAxis(string axisName)
 		{
-			float value;
-			if (axes.TryGetValue(axisName, out value))
-				return value;
 			if (axisName == "Horizontal")
 				return Pair(KeyCode.RightArrow, KeyCode.D) - Pair(KeyCode.LeftArrow, KeyCode.A);
 			if (axisName == "Vertical")

@@ -224,7 +224,6 @@ namespace UnityEngine
 			var go = new GameObject(source.objectName);
 			go.active = source.active;
 			go.layer = source.layer;
-			go.tag = source.tag;
 			go.hideFlags = source.hideFlags;
 			map[source] = go;
 			var st = source.transform;

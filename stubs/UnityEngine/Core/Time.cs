@@ -8,7 +8,8 @@ namespace UnityEngine
 
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
+		// The engine's unscaled frame time: the NGUI stand-in's tweens and the accelerometer read it.
+		internal static float unscaledDeltaTime { get; set; }
 		public static float smoothDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }

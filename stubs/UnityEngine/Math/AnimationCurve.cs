@@ -12,11 +12,6 @@ namespace UnityEngine
 		private float m_InTangent;
 		private float m_OutTangent;
 
-		public Keyframe(float time, float value)
-		{
-			m_Time = time; m_Value = value; m_InTangent = 0f; m_OutTangent = 0f;
-		}
-
 		public Keyframe(float time, float value, float inTangent, float outTangent)
 		{
 			m_Time = time; m_Value = value; m_InTangent = inTangent; m_OutTangent = outTangent;
@@ -48,43 +43,6 @@ namespace UnityEngine
 				if (value != null) m_Keys.AddRange(value);
 				m_Keys.Sort((p, q) => p.time.CompareTo(q.time));
 			}
-		}
-
-		public int length { get { return m_Keys.Count; } }
-
-		public Keyframe this[int index] { get { return m_Keys[index]; } }
-
-		// Returns the new key's index, or -1 when a key already sits at that time.
-		public int AddKey(Keyframe key)
-		{
-			int i = 0;
-			while (i < m_Keys.Count && m_Keys[i].time < key.time) i++;
-			if (i < m_Keys.Count && m_Keys[i].time == key.time) return -1;
-			m_Keys.Insert(i, key);
-			return i;
-		}
-
-		// Adds a key with smooth tangents (the slope between its neighbours).
-		public int AddKey(float time, float value)
-		{
-			int i = AddKey(new Keyframe(time, value));
-			if (i < 0) return i;
-			SmoothTangents(i);
-			return i;
-		}
-
-		private void SmoothTangents(int i)
-		{
-			Keyframe k = m_Keys[i];
-			float slope = 0f;
-			if (i > 0 && i < m_Keys.Count - 1)
-			{
-				Keyframe p = m_Keys[i - 1], n = m_Keys[i + 1];
-				slope = (n.value - p.value) / (n.time - p.time);
-			}
-			k.inTangent = slope;
-			k.outTangent = slope;
-			m_Keys[i] = k;
 		}
 
 		public float Evaluate(float time)

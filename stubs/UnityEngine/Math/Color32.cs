@@ -1,4 +1,4 @@
-// Stand-in for the engine (UnityEngine.Color32): an RGBA colour of bytes, convertible to and from Color.
+// Stand-in for the engine (UnityEngine.Color32): an RGBA colour of bytes, converted from Color.
 using System.Globalization;
 
 namespace UnityEngine
@@ -16,11 +16,6 @@ namespace UnityEngine
 		{
 			return new Color32((byte)(Mathf.Clamp01(c.r) * 255f), (byte)(Mathf.Clamp01(c.g) * 255f),
 				(byte)(Mathf.Clamp01(c.b) * 255f), (byte)(Mathf.Clamp01(c.a) * 255f));
-		}
-
-		public static implicit operator Color(Color32 c)
-		{
-			return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 		}
 
 		public override string ToString()

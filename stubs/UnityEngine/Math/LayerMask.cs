@@ -1,4 +1,5 @@
-// Stand-in for the engine (UnityEngine.LayerMask): a bit mask of layers, with the project's layer names.
+// Stand-in for the engine (UnityEngine.LayerMask): a bit mask of layers, with the engine's built-in layer names
+// and the project's own, which the host sets (EngineHost.SetLayerName).
 using System;
 
 namespace UnityEngine
@@ -7,8 +8,8 @@ namespace UnityEngine
 	{
 		private int m_Mask;
 
-		// Index = layer number; the engine's built-in layers plus the user layers the game names.
-		private static readonly string[] s_Names = BuildNames();
+		// Index = layer number; the engine's built-in layers plus the project's user layers.
+		internal static readonly string[] s_Names = BuildNames();
 
 		private static string[] BuildNames()
 		{
@@ -18,7 +19,6 @@ namespace UnityEngine
 			names[2] = "Ignore Raycast";
 			names[4] = "Water";
 			names[5] = "UI";
-			names[8] = "Title UI";
 			return names;
 		}
 
@@ -33,12 +33,6 @@ namespace UnityEngine
 			for (int i = 0; i < s_Names.Length; i++)
 				if (s_Names[i] != null && s_Names[i] == layerName) return i;
 			return -1;
-		}
-
-		public static string LayerToName(int layer)
-		{
-			if (layer < 0 || layer >= s_Names.Length) return "";
-			return s_Names[layer] ?? "";
 		}
 	}
 }

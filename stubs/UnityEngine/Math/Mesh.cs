@@ -77,46 +77,28 @@ namespace UnityEngine
 		public int[] triangles
 		{
 			get { return (int[])m_Triangles.Clone(); }
-			set { SetTriangles(value, 0); }
-		}
-
-		public int subMeshCount { get { return 1; } }
-
-		public void SetTriangles(int[] triangles, int submesh)
-		{
-			triangles = triangles ?? new int[0];
-			if (triangles.Length % 3 != 0)
+			set
 			{
-				Debug.LogError("Failed setting triangles. The number of supplied triangle indices must be a multiple of 3.");
-				return;
-			}
-			for (int i = 0; i < triangles.Length; i++)
-			{
-				if (triangles[i] < 0 || triangles[i] >= m_Vertices.Length)
+				int[] triangles = value ?? new int[0];
+				if (triangles.Length % 3 != 0)
 				{
-					Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices.");
+					Debug.LogError("Failed setting triangles. The number of supplied triangle indices must be a multiple of 3.");
 					return;
 				}
+				for (int i = 0; i < triangles.Length; i++)
+				{
+					if (triangles[i] < 0 || triangles[i] >= m_Vertices.Length)
+					{
+						Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices.");
+						return;
+					}
+				}
+				m_Triangles = (int[])triangles.Clone();
+				RecalculateBounds();
 			}
-			m_Triangles = (int[])triangles.Clone();
-			RecalculateBounds();
 		}
-
-		public int[] GetTriangles(int submesh) { return triangles; }
 
 		public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
-
-		public void Clear()
-		{
-			m_Vertices = new Vector3[0];
-			m_Normals = new Vector3[0];
-			m_Tangents = new Vector4[0];
-			m_UV = new Vector2[0];
-			m_UV2 = new Vector2[0];
-			m_Colors = new Color[0];
-			m_Triangles = new int[0];
-			m_Bounds = new Bounds();
-		}
 
 		public void MarkDynamic() { m_Dynamic = true; }
 
@@ -131,14 +113,12 @@ namespace UnityEngine
 				return;
 			}
 			Vector3 min = m_Vertices[0], max = m_Vertices[0];
-			for (int i = 1; i < m_Vertices.Length; i++)
+			foreach (Vector3 v in m_Vertices)
 			{
-				min = Vector3.Min(min, m_Vertices[i]);
-				max = Vector3.Max(max, m_Vertices[i]);
+				min = new Vector3(Mathf.Min(min.x, v.x), Mathf.Min(min.y, v.y), Mathf.Min(min.z, v.z));
+				max = new Vector3(Mathf.Max(max.x, v.x), Mathf.Max(max.y, v.y), Mathf.Max(max.z, v.z));
 			}
-			Bounds b = new Bounds();
-			b.SetMinMax(min, max);
-			m_Bounds = b;
+			m_Bounds = new Bounds((min + max) * 0.5f, max - min);
 		}
 
 		// Each vertex normal is the normalized sum of the face normals of the triangles that use it

@@ -8,8 +8,6 @@ namespace UnityEngine
 {
 	public struct Quaternion : IEquatable<Quaternion>
 	{
-		public const float kEpsilon = 1E-06f;
-
 		public float x;
 		public float y;
 		public float z;
@@ -17,38 +15,12 @@ namespace UnityEngine
 
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					case 3: return w;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					case 3: w = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-		}
-
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
 		private NQ N { get { return new NQ(x, y, z, w); } }
 		private static Quaternion From(NQ q) { return new Quaternion(q.X, q.Y, q.Z, q.W); }
 
-		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+		static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
@@ -147,14 +119,6 @@ namespace UnityEngine
 			return Normalize(q);
 		}
 
-		internal static Quaternion FromMatrix(Matrix4x4 m)
-		{
-			Vector3 r = new Vector3(m.m00, m.m10, m.m20).normalized;
-			Vector3 u = new Vector3(m.m01, m.m11, m.m21).normalized;
-			Vector3 f = new Vector3(m.m02, m.m12, m.m22).normalized;
-			return FromBasis(r, u, f);
-		}
-
 		public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
 		{
 			Vector3 a = fromDirection.normalized, b = toDirection.normalized;
@@ -176,14 +140,12 @@ namespace UnityEngine
 			return From(NQ.Inverse(rotation.N));
 		}
 
-		public static Quaternion Normalize(Quaternion q)
+		static Quaternion Normalize(Quaternion q)
 		{
 			float m = (float)Math.Sqrt(Dot(q, q));
 			if (m < float.Epsilon) return identity;
 			return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
 		}
-
-		public Quaternion normalized { get { return Normalize(this); } }
 
 		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
 		{
@@ -193,21 +155,6 @@ namespace UnityEngine
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
 		{
 			return Normalize(From(NQ.Slerp(a.N, b.N, Mathf.Clamp01(t))));
-		}
-
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f) return to;
-			float t = Math.Min(1f, maxDegreesDelta / angle);
-			return Normalize(From(NQ.Slerp(from.N, to.N, t)));
-		}
-
-		// Angle in degrees between two rotations.
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			return d > 1f - kEpsilon ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
 		}
 
 		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
@@ -231,7 +178,7 @@ namespace UnityEngine
 				(xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z);
 		}
 
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 1f - kEpsilon; }
+		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 1f - 1E-06f; }
 		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 
 		public bool Equals(Quaternion other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }

@@ -43,30 +43,16 @@ namespace UnityEngine
 			}
 		}
 
-		public static Vector3 onUnitSphere
+		// A uniform point in the unit ball: a uniform direction, at a radius of the cube root of a uniform number.
+		public static Vector3 insideUnitSphere
 		{
 			get
 			{
 				double z = s_Rng.NextDouble() * 2.0 - 1.0;
 				double angle = s_Rng.NextDouble() * 2.0 * Math.PI;
 				double r = Math.Sqrt(1.0 - z * z);
-				return new Vector3((float)(r * Math.Cos(angle)), (float)(r * Math.Sin(angle)), (float)z);
-			}
-		}
-
-		public static Vector3 insideUnitSphere
-		{
-			get { return onUnitSphere * (float)Math.Pow(s_Rng.NextDouble(), 1.0 / 3.0); }
-		}
-
-		public static Quaternion rotation
-		{
-			get
-			{
-				// Uniform random rotation (Shoemake).
-				double u1 = s_Rng.NextDouble(), u2 = s_Rng.NextDouble() * 2.0 * Math.PI, u3 = s_Rng.NextDouble() * 2.0 * Math.PI;
-				double a = Math.Sqrt(1.0 - u1), b = Math.Sqrt(u1);
-				return new Quaternion((float)(a * Math.Sin(u2)), (float)(a * Math.Cos(u2)), (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
+				Vector3 direction = new Vector3((float)(r * Math.Cos(angle)), (float)(r * Math.Sin(angle)), (float)z);
+				return direction * (float)Math.Pow(s_Rng.NextDouble(), 1.0 / 3.0);
 			}
 		}
 	}

@@ -30,7 +30,6 @@ namespace UnityEngine
 		public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
 		public float minDistance { get { return m_MinDistance; } set { m_MinDistance = value; } }
 		public float maxDistance { get { return m_MaxDistance; } set { m_MaxDistance = value; } }
-		public bool isPlaying { get { return playing; } }
 
 		public void Play() { playing = true; }
 	}

@@ -8,11 +8,8 @@ namespace UnityEngine
 	public sealed class Camera : Behaviour
 	{
 		[SerializeField] private float m_FieldOfView = 60f;
-		[SerializeField] private int m_CullingMask = -1;
 
 		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-		// The layers the camera renders (all by default).
-		public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
 
 		private float Aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (4.x): Collider and the sphere, box, capsule and mesh colliders.
+// Stand-in for the Unity engine (4.x): Collider and the sphere, box and mesh colliders.
 // They keep their settings; the physics stand-in (Physics.cs, PhysicsShapes.cs) reads them in
 // world space through the object's transform.
 using System;
@@ -17,9 +17,6 @@ namespace UnityEngine
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
-
-		// The rigidbody on this object or the nearest parent, as in the engine.
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 	}
 
 	public sealed class SphereCollider : Collider
@@ -38,20 +35,6 @@ namespace UnityEngine
 
 		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
 		public Vector3 size { get { return m_Size; } set { m_Size = value; } }
-	}
-
-	public sealed class CapsuleCollider : Collider
-	{
-		[SerializeField] private Vector3 m_Center;
-		[SerializeField] private float m_Radius = 0.5f;
-		[SerializeField] private float m_Height = 2f;
-		[SerializeField] private int m_Direction = 1;
-
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-		public float radius { get { return m_Radius; } set { m_Radius = value; } }
-		public float height { get { return m_Height; } set { m_Height = value; } }
-		// The axis the capsule lies along: 0 x, 1 y, 2 z.
-		public int direction { get { return m_Direction; } set { m_Direction = value; } }
 	}
 
 	public sealed class MeshCollider : Collider

@@ -15,7 +15,6 @@ namespace UnityEngine
 		// The other collider, and the velocity of this body relative to it.
 		public Collider collider { get; private set; }
 		public Vector3 relativeVelocity { get; private set; }
-		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
 	}
 
 	public struct RaycastHit
@@ -32,6 +31,5 @@ namespace UnityEngine
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; private set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 }

@@ -26,7 +26,11 @@ namespace UnityEngine
 				properties[p.Key] = p.Value;
 		}
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Color color
+		{
+			get { object v; return properties.TryGetValue("_Color", out v) && v is Color ? (Color)v : Color.white; }
+			set { SetColor("_Color", value); }
+		}
 
 		public Texture mainTexture
 		{
@@ -43,19 +47,7 @@ namespace UnityEngine
 
 		public void SetColor(string propertyName, Color color) { properties[propertyName] = color; }
 
-		public Color GetColor(string propertyName)
-		{
-			object v;
-			return properties.TryGetValue(propertyName, out v) && v is Color ? (Color)v : Color.white;
-		}
-
 		public void SetFloat(string propertyName, float value) { properties[propertyName] = value; }
-
-		public float GetFloat(string propertyName)
-		{
-			object v;
-			return properties.TryGetValue(propertyName, out v) && v is float ? (float)v : 0f;
-		}
 
 		public void SetTexture(string propertyName, Texture texture) { properties[propertyName] = texture; }
 	}

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public float emissionRate { get { return m_EmissionRate; } set { m_EmissionRate = value; } }
 		public bool enableEmission { get { return m_EnableEmission; } set { m_EnableEmission = value; } }
 		public Color startColor { get { return m_StartColor; } set { m_StartColor = value; } }
-		public bool isPlaying { get { return playing; } }
 
 		public void Play(bool withChildren = true) { playing = true; }
 		public void Stop(bool withChildren = true) { playing = false; }

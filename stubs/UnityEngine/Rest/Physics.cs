@@ -11,8 +11,6 @@ namespace UnityEngine
 {
 	public static class Physics
 	{
-		public const int AllLayers = -1;
-		public const int DefaultRaycastLayers = ~(1 << 2);
 
 		// The engine's default spin limit of a rigidbody (Rigidbody.maxAngularVelocity), radians a second.
 		internal const float MaxAngularVelocity = 7f;
@@ -87,13 +85,7 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, distance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			hitInfo = default(RaycastHit);
 			NV o = PhysicsShapes.N(origin), d = PhysicsShapes.N(direction);
@@ -116,7 +108,7 @@ namespace UnityEngine
 			return found;
 		}
 
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{
 			NV c = PhysicsShapes.N(position);
 			var sphere = new WorldShape { kind = ShapeKind.Sphere, center = c, radius = radius, min = c - new NV(radius), max = c + new NV(radius) };
@@ -181,10 +173,10 @@ namespace UnityEngine
 
 		static void FindContacts()
 		{
-			List<WorldShape> shapes = LiveShapes(AllLayers);
+			List<WorldShape> shapes = LiveShapes(-1); // every layer
 			foreach (WorldShape s in shapes)
 			{
-				Rigidbody body = s.collider.attachedRigidbody;
+				Rigidbody body = s.collider.GetComponentInParent<Rigidbody>();
 				s.body = body != null && body.gameObject.activeInHierarchy ? body : null;
 			}
 
@@ -260,7 +252,7 @@ namespace UnityEngine
 		{
 			if (c == null)
 				return Vector3.zero;
-			Rigidbody body = c.attachedRigidbody;
+			Rigidbody body = c.GetComponentInParent<Rigidbody>();
 			return body != null ? body.velocity : Vector3.zero;
 		}
 
@@ -270,7 +262,7 @@ namespace UnityEngine
 			if (self == null)
 				return;
 			GameObject go = self.gameObject;
-			Rigidbody body = self.attachedRigidbody;
+			Rigidbody body = self.GetComponentInParent<Rigidbody>();
 			go.SendMessage(message, argument, SendMessageOptions.DontRequireReceiver);
 			if (body != null && !ReferenceEquals(body.gameObject, go) && body.gameObject != null)
 				body.gameObject.SendMessage(message, argument, SendMessageOptions.DontRequireReceiver);

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (4.x): the geometry behind the physics stand-in. A collider is
-// taken into world space through its transform (sphere, oriented box, capsule, or a mesh's
+// taken into world space through its transform (sphere, oriented box or a mesh's
 // triangles) and tested with plain overlap and ray tests. Not a Unity class.
 using System;
 using System.Collections.Generic;
@@ -8,7 +8,7 @@ using NV = System.Numerics.Vector3;
 
 namespace UnityEngine
 {
-	internal enum ShapeKind { Sphere = 0, Capsule = 1, Box = 2, Mesh = 3 }
+	internal enum ShapeKind { Sphere = 0, Box = 2, Mesh = 3 }
 
 	internal sealed class WorldShape
 	{
@@ -17,7 +17,6 @@ namespace UnityEngine
 		public ShapeKind kind;
 		public NV center;
 		public float radius;
-		public NV p0, p1;                 // capsule segment
 		public NV axis0, axis1, axis2;    // box unit axes
 		public float half0, half1, half2; // box half sizes along them
 		public MeshData mesh;
@@ -236,23 +235,6 @@ namespace UnityEngine
 				s.max = s.center + e;
 				return s;
 			}
-			CapsuleCollider capsule = c as CapsuleCollider;
-			if (!ReferenceEquals(capsule, null))
-			{
-				s.kind = ShapeKind.Capsule;
-				s.center = Apply(o, x, y, z, N(capsule.center));
-				NV along = capsule.direction == 0 ? x : capsule.direction == 2 ? z : y;
-				NV side1 = capsule.direction == 0 ? y : x;
-				NV side2 = capsule.direction == 2 ? y : z;
-				s.radius = Math.Abs(capsule.radius) * Math.Max(side1.Length(), side2.Length());
-				float halfHeight = Math.Max(Math.Abs(capsule.height) * 0.5f * along.Length(), s.radius);
-				NV dir = along.Length() > 0f ? NV.Normalize(along) : NV.UnitY;
-				s.p0 = s.center - dir * (halfHeight - s.radius);
-				s.p1 = s.center + dir * (halfHeight - s.radius);
-				s.min = NV.Min(s.p0, s.p1) - new NV(s.radius);
-				s.max = NV.Max(s.p0, s.p1) + new NV(s.radius);
-				return s;
-			}
 			MeshCollider meshCollider = c as MeshCollider;
 			if (!ReferenceEquals(meshCollider, null))
 			{
@@ -316,16 +298,8 @@ namespace UnityEngine
 					switch (b.kind)
 					{
 						case ShapeKind.Sphere: return NV.Distance(a.center, b.center) <= a.radius + b.radius;
-						case ShapeKind.Capsule: return NV.Distance(a.center, ClosestOnSegment(a.center, b.p0, b.p1)) <= a.radius + b.radius;
 						case ShapeKind.Box: return NV.Distance(a.center, ClosestOnBox(a.center, b)) <= a.radius;
 						default: return MeshAny(b, a, (p, q, r) => NV.Distance(a.center, ClosestOnTriangle(a.center, p, q, r)) <= a.radius);
-					}
-				case ShapeKind.Capsule:
-					switch (b.kind)
-					{
-						case ShapeKind.Capsule: return SegmentDistance(a.p0, a.p1, p => NV.Distance(p, ClosestOnSegment(p, b.p0, b.p1))) <= a.radius + b.radius;
-						case ShapeKind.Box: return SegmentDistance(a.p0, a.p1, p => NV.Distance(p, ClosestOnBox(p, b))) <= a.radius;
-						default: return MeshAny(b, a, (p, q, r) => SegmentDistance(a.p0, a.p1, s => NV.Distance(s, ClosestOnTriangle(s, p, q, r))) <= a.radius);
 					}
 				case ShapeKind.Box:
 					if (b.kind == ShapeKind.Box)
@@ -341,32 +315,6 @@ namespace UnityEngine
 		static bool MeshAny(WorldShape m, WorldShape other, Func<NV, NV, NV, bool> test)
 		{
 			return m.mesh.AnyTriangle(other.min, other.max, test);
-		}
-
-		// The least distance from the segment a-b to a convex set, given the distance to a point:
-		// that distance is convex along the segment, so a ternary search finds its least value.
-		static float SegmentDistance(NV a, NV b, Func<NV, float> distance)
-		{
-			float lo = 0f, hi = 1f;
-			for (int i = 0; i < 40; i++)
-			{
-				float m1 = lo + (hi - lo) / 3f, m2 = hi - (hi - lo) / 3f;
-				if (distance(NV.Lerp(a, b, m1)) <= distance(NV.Lerp(a, b, m2)))
-					hi = m2;
-				else
-					lo = m1;
-			}
-			return distance(NV.Lerp(a, b, (lo + hi) * 0.5f));
-		}
-
-		internal static NV ClosestOnSegment(NV p, NV a, NV b)
-		{
-			NV ab = b - a;
-			float len2 = ab.LengthSquared();
-			if (len2 <= 0f)
-				return a;
-			float t = Math.Clamp(NV.Dot(p - a, ab) / len2, 0f, 1f);
-			return a + ab * t;
 		}
 
 		internal static NV ClosestOnBox(NV p, WorldShape box)
@@ -460,7 +408,7 @@ namespace UnityEngine
 		// ---- rays ----
 
 		// The nearest hit of the ray (unit direction) within maxDistance, as distance, point and normal.
-		// A ray starting inside a sphere, box or capsule does not hit it; a mesh is hit on its front faces.
+		// A ray starting inside a sphere or box does not hit it; a mesh is hit on its front faces.
 		internal static bool Raycast(WorldShape s, NV origin, NV dir, float maxDistance, out float distance, out NV normal)
 		{
 			distance = 0f;
@@ -472,9 +420,6 @@ namespace UnityEngine
 				case ShapeKind.Sphere:
 					if (!RaySphere(origin, dir, s.center, s.radius, out distance)) return false;
 					normal = Normal(origin + dir * distance - s.center);
-					break;
-				case ShapeKind.Capsule:
-					if (!RayCapsule(s, origin, dir, out distance, out normal)) return false;
 					break;
 				case ShapeKind.Box:
 					if (!RayBox(s, origin, dir, out distance, out normal)) return false;
@@ -527,44 +472,6 @@ namespace UnityEngine
 			float disc = b * b - c;
 			if (disc < 0f) return false;
 			distance = -b - MathF.Sqrt(disc);
-			return true;
-		}
-
-		static bool RayCapsule(WorldShape s, NV origin, NV dir, out float distance, out NV normal)
-		{
-			distance = 0f;
-			normal = NV.Zero;
-			if (NV.Distance(origin, ClosestOnSegment(origin, s.p0, s.p1)) <= s.radius)
-				return false;
-			float best = float.PositiveInfinity;
-			float t;
-			if (RaySphere(origin, dir, s.p0, s.radius, out t) && t < best) best = t;
-			if (RaySphere(origin, dir, s.p1, s.radius, out t) && t < best) best = t;
-			// The side: the ray against the infinite cylinder, kept where it lies between the ends.
-			NV axis = s.p1 - s.p0;
-			float len = axis.Length();
-			if (len > 0f)
-			{
-				axis /= len;
-				NV m = origin - s.p0;
-				NV dPerp = dir - axis * NV.Dot(dir, axis);
-				NV mPerp = m - axis * NV.Dot(m, axis);
-				float a = dPerp.LengthSquared();
-				float b = NV.Dot(mPerp, dPerp);
-				float c = mPerp.LengthSquared() - s.radius * s.radius;
-				float disc = b * b - a * c;
-				if (a > 1e-12f && disc >= 0f)
-				{
-					t = (-b - MathF.Sqrt(disc)) / a;
-					float along = NV.Dot(m + dir * t, axis);
-					if (t >= 0f && along >= 0f && along <= len && t < best) best = t;
-				}
-			}
-			if (float.IsPositiveInfinity(best))
-				return false;
-			distance = best;
-			NV point = origin + dir * best;
-			normal = Normal(point - ClosestOnSegment(point, s.p0, s.p1));
 			return true;
 		}
 

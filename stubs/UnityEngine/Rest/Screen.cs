@@ -26,9 +26,6 @@ namespace UnityEngine
 
 		sealed class LocalUser : ILocalUser
 		{
-			public string userName { get { return string.Empty; } }
-			public bool authenticated { get { return false; } }
-
 			// No platform answers, so signing in fails.
 			public void Authenticate(Action<bool> callback)
 			{
@@ -43,8 +40,6 @@ namespace UnityEngine.SocialPlatforms
 {
 	public interface ILocalUser
 	{
-		string userName { get; }
-		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
 }
