@@ -52,6 +52,13 @@ namespace Host
 			Bind(dialog.actionDouble2, KinectButtonBinding.GestureType.LeftHand);
 		}
 
+		// A button a Kinect user answers with the right hand (the boost shop's Race).
+		public static void BindButton(ControlButton button)
+		{
+			if (kinectBuild)
+				Bind(button, KinectButtonBinding.GestureType.RightHand);
+		}
+
 		static void Bind(ControlButton button, KinectButtonBinding.GestureType gesture)
 		{
 			var binding = button.gameObject.AddComponent<KinectButtonBinding>();

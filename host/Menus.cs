@@ -628,8 +628,11 @@ namespace Host
 				Join(previous, element);
 				previous = element;
 			}
-			var race = Kit.Button(go, "Race", controller, "OnClick_Race", "Race!");
-			var raceElement = Element(race, true, true);
+			// The race waits for this button; in the Kinect build a raised right hand presses it.
+			var race = ControlButton(go, "Race", controller, "OnClick_Race", "Race!");
+			var raceElement = race.GetComponent<ControlElement>();
+			raceElement.defaultSelection = true;
+			KinectVR.BindButton(race);
 			if (previous != null)
 			{
 				previous.neighbours.down = raceElement;

@@ -109,7 +109,13 @@ public class ServicesTests
 		Start(true);
 		ZigInput.SetUser(true);
 		EngineHost.Advance(8f);
-		PlayNow();
+		// The boost shop's Race answers the right hand raised for a second.
+		Tap("Play Now");
+		Play.Until(() => Play.GlobalMenuOpen(MenuType.BoostShop), 30f);
+		Hands(new Vector3(-300f, 0f, 2000f), new Vector3(300f, 700f, 2000f));
+		EngineHost.Advance(1.5f);
+		Hands(new Vector3(-300f, 0f, 2000f), new Vector3(300f, 0f, 2000f));
+		Play.Until(() => RaceController.Instance.state == RaceControllerState.Racing, 10f);
 		Racer player = Array.Find(UnityEngine.Object.FindObjectsOfType<Racer>(), r => r.isPlayer);
 
 		// The right hand 300 mm above the left, 600 mm apart: 26.6 degrees of 45, to the left.
