@@ -22,11 +22,8 @@ public class ControlsTests
 	// its race button closes it.
 	static Racer Race(Action start)
 	{
-		RaceController previous = RaceController.Instance;
 		start();
-		Until(() => RaceController.Instance != previous && GlobalMenuOpen(MenuType.BoostShop), 30f);
-		Tap("Race");
-		Until(() => RaceController.Instance.state == RaceControllerState.Racing, 10f);
+		RaceFromBoostShop();
 		return RaceController.Instance.Player;
 	}
 

@@ -40,9 +40,7 @@ public class TrialTests
 		Key(KeyCode.Return);
 		Tap("Select", MenuType.PlaneSelect);
 		Tap("Race", MenuType.PlaneSelect);
-		Until(() => GlobalMenuOpen(MenuType.BoostShop), 30f);
-		Tap("Race", MenuType.BoostShop);
-		Until(() => RaceController.Instance.state == RaceControllerState.Racing, 10f);
+		RaceFromBoostShop();
 		// The racing state's first step starts the race (the event's clock).
 		EngineHost.Step(2);
 		RaceController race = RaceController.Instance;
