@@ -241,9 +241,8 @@ namespace Host
 		}
 
 		/// <summary>
-		/// The fields every event kind shares. A classic race's aiCount is at least the vehicle count (3)
-		/// so RaceController's integer divisions are safe; AI take spawn points 0..aiCount-1 and the
-		/// player the point after them. Time trials and time extensions are flown alone (aiCount 0,
+		/// The fields every event kind shares. In a classic race the AI take spawn points 0..aiCount-1
+		/// and the player the point after them. Time trials and time extensions are flown alone (aiCount 0,
 		/// the player on the first spawn point): their lap clock, best-lap ghost and gates are the
 		/// player's, and every racer's lap or gate pass would count as the player's.
 		/// </summary>

@@ -101,6 +101,8 @@ public class AIControls : BaseControls
 	{
 		var rc = RaceController.Instance;
 		var wpController = WaypointController.Instance;
+		// Power-ups are checked from the race's start, not from the game's launch.
+		nextPowerupTick = Time.time;
 
 		while(rc != null && wpController != null)
 		{
@@ -168,7 +170,8 @@ public class AIControls : BaseControls
 			wpNext.point.distance + track.trackLength - wpPrev.point.distance :
 			wpNext.point.distance - wpPrev.point.distance;
 		
-		float distance = (trackInfo.distance - wpPrev.point.distance) / totalDistance;
+		// Likewise the racer's distance once it has crossed the lap line after the previous waypoint.
+		float distance = (trackInfo.distance + (trackInfo.distance < wpPrev.point.distance ? track.trackLength : 0f) - wpPrev.point.distance) / totalDistance;
 		
 		Waypoint wpLerp = Waypoint.Lerp(track, wpPrev, wpNext, distance);
 
@@ -178,7 +181,7 @@ public class AIControls : BaseControls
 		steerTarget += steerTarget > .5f ? -1f : steerTarget < -.5f ? 1f : 0f;
 		steerTarget *= steerPower;
 		
-		steerVelocity = Mathf.Abs(steerTarget - previousWaypointDelta);
+		steerVelocity = steerTarget - previousWaypointDelta;
 		previousWaypointDelta = steerTarget;
 
 		// A sudden change in steer target is damped to keep the steering from jittering between

@@ -73,6 +73,7 @@ public class AbilityStun : AbilityConfig
 		if(projectile == null)
 		{
 			Debug.LogError("No FXProjectile!");
+			UnityEngine.Object.Destroy(instance);
 			yield break;
 		}
 		

@@ -13,7 +13,7 @@ public class CollectionSpawner : MonoBehaviour
 	/// Wrapping requires count of at least 1 and no greater than items.Length.
 	/// </summary>
 	[Range (1, 100)]
-	public int count = 0;
+	public int count = 1;
 	public float start = 0;
     public bool activeOnAwake = true;
 	public float distance = 500;
@@ -68,7 +68,7 @@ public class CollectionSpawner : MonoBehaviour
 	{
 		float offsets = 0f;
 		while (index < 0) { index += count; offsets -= Track.Instance.trackLength; }
-		while (index > count) { index -= count; offsets += Track.Instance.trackLength; }
+		while (index >= count) { index -= count; offsets += Track.Instance.trackLength; }
 
 		// With start 0, distance 500 and count 10, index 0 gives 50. Index -1 wraps to 9 and gives
 		// 500 minus the track length.

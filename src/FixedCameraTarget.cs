@@ -42,8 +42,8 @@ public class FixedCameraTarget : CameraTarget
         path.gameObject.SetActive(true);
         gameObject.SetActive(true);
 
-        // Parenting to the path is needed because the start position adds the path's first control
-        // point to this transform's position.
+        // Parenting to the path is needed because the start position is the path's first control
+        // point, which lies in the path's space.
         transform.parent = path.transform;
         StartCoroutine(StartFollow());
     }
@@ -55,7 +55,7 @@ public class FixedCameraTarget : CameraTarget
 
         float velocity = 0;
 
-        cachedTransform.position = path.controlPoints[0] + transform.position;
+        cachedTransform.localPosition = path.controlPoints[0];
         cachedTransform.LookAt(racer.cachedTransform.position);
 
         if (OnFixedCameraChanged != null)
@@ -81,6 +81,6 @@ public class FixedCameraTarget : CameraTarget
     public void DestroySelf()
     {
         StopAllCoroutines();
-        Destroy(this);
+        Destroy(gameObject);
     }
 }

@@ -50,7 +50,7 @@ public class PlaneCameraManager : MonoBehaviour
         {
             if (smooth)
             {
-                Quaternion rot = Quaternion.LookRotation(_myTransform.position - target.position);
+                Quaternion rot = Quaternion.LookRotation(target.position - _myTransform.position);
                 // Each frame closes a fraction of the gap equal to deltaTime * damping. Example:
                 // at 60 fps with damping 6, the camera turns 10% of the remaining angle per frame.
                 _myTransform.rotation = Quaternion.Slerp(_myTransform.rotation, rot, Time.deltaTime * damping);

@@ -96,7 +96,7 @@ public class RaceController : MonoBehaviour {
         PauseUIController.OnResume -= OnPauseControllerResume;
 
         // A race quit or restarted mid-way still unsubscribes its event handlers; after
-        // FinishedState this is already null and is skipped.
+        // FinishedState they are already unsubscribed, and unsubscribing again does nothing.
         if (currentEvent != null) {
             currentEvent.FinishEvent();
         }
@@ -308,9 +308,6 @@ public class RaceController : MonoBehaviour {
 			AnalyticsController.Instance.WinEvent(PlayState.current.activeLeague, PlayState.current.activeEvent, currentResult.result);
 		}
 
-        // Cleared so OnDestroy does not call FinishEvent a second time.
-        currentEvent = null;
-
         Debug.Log("RC: Exit Finished State");
 	}
 
@@ -399,9 +396,9 @@ public class RaceController : MonoBehaviour {
         // Garantuee a minimum of vehicles racing
 		// At least 1: under 2 AI (time trials and extensions have none) halves to 0, and Racer's FixedTick % 0 would throw.
 		Racer.aiUpdateFrequency = Mathf.Max(1, Mathf.CeilToInt(currentEvent.aiCount / 2));
-		// Integer division again: 5 AI with 2 vehicles gives 2 copies, not 3; the queue is
-		// refilled below when it runs dry.
-		var iterations = Mathf.Ceil(currentEvent.aiCount/evtVehicles.Count);
+		// Enough copies for every AI: 5 AI with 2 vehicles gives 3, 1 AI with 2 vehicles gives 1; the
+		// queue is refilled below when it runs dry.
+		var iterations = Mathf.Ceil((float)currentEvent.aiCount/evtVehicles.Count);
 		for (int count = 0; count < iterations; count++) {
             vehiclesList.AddRange(currentEvent.aiLeauge.vehicleClass.vehicles);
 

@@ -72,9 +72,8 @@ public class RacerConfig
     {
         Vehicle vehicle = vehicles.Dequeue();
         RacerConfig config = new RacerConfig(vehicle);
-        // The int overload of Random.Range excludes the upper bound, so the last skin is never
-        // chosen here.
-        config.skinId = UnityEngine.Random.Range(0, vehicle.skins.Count - 1);
+        // The int overload of Random.Range excludes the upper bound, so any skin may be chosen.
+        config.skinId = UnityEngine.Random.Range(0, vehicle.skins.Count);
         config.group = GetGroupByIndex(index, e.aiCount);
         // Picks an upgrade count between the event's min and max. It is then capped by how many
         // stat types the event allows, and each type is used at most once, because the options are

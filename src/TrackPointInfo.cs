@@ -167,6 +167,6 @@ public class TrackPointInfo {
 
     public static bool operator >(TrackPointInfo a, TrackPointInfo b)
     {
-        return !(a < b);
+        return b < a;
     }
 }

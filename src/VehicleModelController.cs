@@ -106,7 +106,7 @@ public class VehicleModelController : MonoBehaviour
 	
 	void RandomizeCosmetics() {
 		if(vehicle.skins.Count > 0){
-			SetSkin( Random.Range(1, vehicle.skins.Count-1));
+			SetSkin( Random.Range(0, vehicle.skins.Count));
 		}
 	}
 
@@ -118,6 +118,7 @@ public class VehicleModelController : MonoBehaviour
 			foreach (VehicleContrailController cont in contrailControllers) {
 				Destroy(cont.gameObject);
 			}
+			contrailControllers.Clear();
 		}
 		if (contrail==null) {
 			return;

@@ -89,9 +89,9 @@ public class WaypointController : MonoBehaviour
 
     public Waypoint GetPrevious(float distance)
     {
-        // When no waypoint after the first lies before distance, returns the last waypoint,
-        // wrapping across the lap.
-        for (int i = waypoints.Count - 1; i > 0; i--)
+        // When no waypoint lies before distance, returns the last waypoint, wrapping across the
+        // lap.
+        for (int i = waypoints.Count - 1; i >= 0; i--)
         {
             Waypoint waypoint = waypoints[i];
             if (waypoint.point.distance < distance)

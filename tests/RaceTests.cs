@@ -41,6 +41,16 @@ public class RaceTests
 		EventResult result = PlayState.current.activeEventResult;
 		Assert.Equal((EventResultType)Math.Max(0, 4 - race.Player.PositionInRace), result.result);
 
+		// The state after Finished runs without the event that Finished has let go.
+		var log = new StringWriter();
+		var stdout = Console.Out;
+		Console.SetOut(log);
+		race.state = RaceControllerState.PostRace;
+		EngineHost.Step(3);
+		Console.SetOut(stdout);
+		Assert.Contains("RC: Enter PostRace State", log.ToString());
+		Assert.True(!log.ToString().Contains("ERROR"), log.ToString());
+
 		Tap("Skip");
 		Until(() => GlobalMenuOpen(MenuType.EventSummary), 5f);
 		League league = ServiceManager.Settings.defaultLeague;
@@ -50,5 +60,39 @@ public class RaceTests
 		Tap("Continue");
 		EngineHost.Advance(3f);
 		Assert.Equal("Title", Application.loadedLevelName);
+	}
+
+	// An event with fewer AI than its class has vehicles still gives each AI a vehicle; the AI steer between the
+	// track's waypoints, a change of their steering target damped whichever way it turns.
+	[Fact]
+	public void OneAIRacesAndSteersBetweenTheWaypoints()
+	{
+		Scenes.Start(Path.Combine(Directory.CreateTempSubdirectory().FullName, "PlayerPrefs.txt"), false);
+		EngineHost.Advance(10f);
+		ServiceManager.Settings.defaultEvent.aiCount = 1;
+		ServiceManager.Settings.defaultEvent.playerSpawnIndex = 1;
+		Tap("Play Now");
+		RaceFromBoostShop();
+		var race = RaceController.Instance;
+		Assert.Equal(2, race.racers.Count);
+
+		var waypoints = WaypointController.Instance.waypoints;
+		Assert.Same(waypoints[0], WaypointController.Instance.GetPrevious(waypoints[1].point.distance - 1f));
+		Assert.Same(waypoints[waypoints.Count - 1], WaypointController.Instance.GetPrevious(waypoints[0].point.distance));
+
+		var ai = race.racers.Find(r => !r.isPlayer).GetComponent<AIControls>();
+		var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+		var target = typeof(AIControls).GetField("previousWaypointDelta", flags);
+		var steer = typeof(AIControls).GetField("steerDelta", flags);
+		int falling = 0;
+		for (int frame = 0; frame < 150; frame++)
+		{
+			float before = (float)target.GetValue(ai);
+			EngineHost.Step();
+			float change = (float)target.GetValue(ai) - before;
+			Assert.True(((float)steer.GetValue(ai) - (float)target.GetValue(ai)) * change <= 0f, "frame " + frame);
+			if (change < 0f) falling++;
+		}
+		Assert.True(falling > 0);
 	}
 }

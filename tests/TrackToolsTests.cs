@@ -166,9 +166,17 @@ public class TrackToolsTests
 			Assert.False(coins.items[i].activeSelf);
 		}
 
-		// Indices wrap: from the last item, two are shown.
+		// Indices wrap: from the last item, two are shown; index count is the first item a lap further on.
 		coins.Show(3, 2);
 		Assert.Equal(new[] { true, false, false, true }, coins.items.Select(c => c.activeSelf));
+		Assert.Equal(coins.GetItemDistance(0) + track.trackLength, coins.GetItemDistance(4), 3);
+		// A spawner whose count was left as it came wraps by that count.
+		var loose = new GameObject("Loose").AddComponent<CollectionSpawner>();
+		loose.items = new[] { new GameObject("Loose Coin") };
+		var show = new System.Threading.Thread(() => loose.Show(1)) { IsBackground = true };
+		show.Start();
+		Assert.True(show.Join(2000));
+		Assert.True(loose.items[0].activeSelf);
 
 		// Hidden one by one over the time given, from the first.
 		coins.Show();

@@ -127,6 +127,8 @@ public class VehicleTests
 		Assert.True(model.FindChild("Speed Upgrade").gameObject.activeSelf);
 		Assert.False(model.FindChild("Speed Standard").gameObject.activeSelf);
 		Assert.Same(model.FindChild("Speed View"), Hangar.cameraManager.target);
+		Transform camera = Hangar.cameraManager.transform;
+		Assert.True(Vector3.Angle(camera.forward, Hangar.cameraManager.target.position - camera.position) < 5f);
 		Assert.Equal(300, ProfileManager.GetSoftCurrency());
 		Assert.False(ProfileManager.isUpgradeUnlocked(swift, StatType.Speed));
 
@@ -140,14 +142,22 @@ public class VehicleTests
 	public void ASkinIsPreviewedBoughtAndEquippedForGood()
 	{
 		Start(200);
+		// The standard skin trails a contrail from the model's contrail hardpoints; crimson has none.
+		var trail = new GameObject("Trail");
+		trail.AddComponent<VehicleContrailController>();
+		EngineHost.MakePrefab(trail);
+		swift.skins[0].contrail = ScriptableObject.CreateInstance<Contrail>();
+		swift.skins[0].contrail.prefabs = new System.Collections.Generic.List<FXPrefab> { new FXPrefab { id = FXHardpoint.ID.Contrail, prefab = trail } };
 		OpenHangar();
 		Tap("Select");
 		Tap("Skins");
 		var body = Hangar.currentVehicleController.transform.FindChild("Body").GetComponent<Renderer>();
 		Assert.Equal("standard", body.sharedMaterial.name);
+		Assert.Equal(2, Hangar.currentVehicleController.GetComponent<VehicleModelController>().contrailControllers.Count);
 
 		Tap("Skin 2");
 		Assert.Equal("crimson", body.sharedMaterial.name);
+		Assert.Empty(Hangar.currentVehicleController.GetComponent<VehicleModelController>().contrailControllers);
 		Assert.Equal(200, ProfileManager.GetSoftCurrency());
 		Tap("Skin 2");
 		Assert.Equal(50, ProfileManager.GetSoftCurrency());
