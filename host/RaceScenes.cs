@@ -98,13 +98,13 @@ namespace Host
 			return new[] { Kit.Sprite(parent, "Star 1"), Kit.Sprite(parent, "Star 2"), Kit.Sprite(parent, "Star 3") };
 		}
 
-		// "3", "2", "1", "Go!" (countDownObjects index 3 shows first), the background and the filling sprite.
+		// "3", "2", "1", "Go!" (in the order CountdownHUD shows them), the background and the filling sprite.
 		static void Countdown(GameObject hud)
 		{
 			var go = Kit.Make("Countdown", hud);
 			var countdown = go.AddComponent<CountdownHUD>();
 			countdown.countDownObjects = new GameObject[4];
-			string[] captions = { "Go!", "1", "2", "3" };
+			string[] captions = { "3", "2", "1", "Go!" };
 			for (int i = 0; i < 4; i++)
 			{
 				var step = Kit.Make("Countdown " + captions[i], go, false);

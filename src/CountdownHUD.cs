@@ -62,7 +62,7 @@ public class CountdownHUD : BaseHUD
 	/// <returns>The countdown coroutine.</returns>
 	public IEnumerator StartCountdown()
 	{
-		// Used as an index, so countDownObjects needs at least four entries: index 3 down to 0.
+		// Counts 3 down to 0 while countDownObjects is shown from index 0 (the 3) to 3 (GO).
 		currentCount = 3;
 
 		// Setup 3 UI
@@ -70,7 +70,7 @@ public class CountdownHUD : BaseHUD
 		background.color = color3;
 		// The objects for earlier steps are never turned off, so the later objects must draw over
 		// them.
-		countDownObjects[currentCount].SetActive(true);
+		countDownObjects[3 - currentCount].SetActive(true);
 		yield return new WaitForSeconds(.5f);
 
 		// Setup 3/2 SFX
@@ -85,7 +85,7 @@ public class CountdownHUD : BaseHUD
 
 		// Setup 2/1 UI
 		currentCount--;
-		countDownObjects[currentCount].SetActive(true);
+		countDownObjects[3 - currentCount].SetActive(true);
 		yield return new WaitForSeconds(.5f);
 
 		// Setup 2/1 SFX
@@ -98,7 +98,7 @@ public class CountdownHUD : BaseHUD
 
 		// Setup 1/Go! UI
 		currentCount--;
-		countDownObjects[currentCount].SetActive(true);
+		countDownObjects[3 - currentCount].SetActive(true);
 		yield return new WaitForSeconds(.5f);
 
 		// Setup 1/Go! SFX
@@ -111,7 +111,7 @@ public class CountdownHUD : BaseHUD
 
 		// Setup Go! UI
 		currentCount--;
-		countDownObjects[currentCount].SetActive(true);
+		countDownObjects[3 - currentCount].SetActive(true);
 
 		yield return new WaitForSeconds(.5f);
 

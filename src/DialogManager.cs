@@ -47,7 +47,7 @@ public class DialogManager : MonoBehaviour {
 	}
 
 	public static bool isWaitDialog {
-		get { return (Instance != null) && (Instance.current.actions.Length == 0); }
+		get { return isOpen && (Instance.current.actions.Length == 0); }
 	}
 	#endregion
 

@@ -92,9 +92,11 @@ public class RacePositionHUD : BaseHUD
             }
             ani.clip = positionHide;
             ani.Play(positionHide.name);
-            // Deactivates the number only after the hide clip has finished playing.
+            // Deactivates the number only after the hide clip has finished playing, unless it is
+            // the position shown again by then.
             yield return new WaitForSeconds(positionHide.length);
-            ani.gameObject.SetActive(false);
+            if (value != currentPosition)
+                ani.gameObject.SetActive(false);
         }
     }
 }

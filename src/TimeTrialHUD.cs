@@ -100,19 +100,19 @@ public class TimeTrialHUD : BaseHUD
         }
 
         //update stars        
-        if (bestTime > raceEvent.timeThreeStar)
+        if (bestTime < raceEvent.timeThreeStar)
         {
             goalStar1.enabled = true;
             goalStar2.enabled = true;
             goalStar3.enabled = true;            
         }
-        else if (bestTime > raceEvent.timeTwoStar)
+        else if (bestTime < raceEvent.timeTwoStar)
         {
             goalStar1.enabled = true;
             goalStar2.enabled = true;
             goalStar3.enabled = false;            
         }
-        else if (bestTime > raceEvent.timeOneStar)
+        else if (bestTime < raceEvent.timeOneStar)
         {
             goalStar1.enabled = true;
             goalStar2.enabled = false;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Host;
 using UnityEngine;
@@ -28,6 +29,13 @@ public class RaceTests
 
 		Tap("Play Now");
 		RaceFromBoostShop();
+		// A place lost and won back before the old number's hide clip ends stays shown.
+		var position = UnityEngine.Object.FindObjectOfType<RacePositionHUD>();
+		int place = RaceController.Instance.Player.PositionInRace;
+		foreach (int p in new[] { place, place % 2 + 1, place })
+			position.SetPosition(p);
+		EngineHost.Advance(0.5f);
+		Assert.True(position.positionNumbers[RaceController.Instance.Player.PositionInRace - 1].gameObject.activeSelf);
 		Until(() => GlobalMenuOpen(MenuType.EventOver), 150f);
 		var race = RaceController.Instance;
 		var classic = Assert.IsType<ClassicRaceEvent>(race.currentEvent);
@@ -50,5 +58,27 @@ public class RaceTests
 		Tap("Continue");
 		EngineHost.Advance(3f);
 		Assert.Equal("Title", Application.loadedLevelName);
+	}
+
+	// The boost shop's race button starts the countdown: 3, 2, 1, then Go! as racing starts.
+	[Fact]
+	public void TheCountdownShowsThreeTwoOneGo()
+	{
+		Scenes.Start(Path.Combine(Directory.CreateTempSubdirectory().FullName, "PlayerPrefs.txt"), false);
+		EngineHost.Advance(10f);
+		Tap("Play Now");
+		Until(() => GlobalMenuOpen(MenuType.BoostShop), 30f);
+		EngineHost.Step();
+		UIMenuRoot.Global.activeMenu.transform.FindChild("Race").SendMessage("OnClick");
+		GameObject[] steps = UnityEngine.Object.FindObjectOfType<CountdownHUD>().countDownObjects;
+		var shown = new List<string>();
+		Until(() =>
+		{
+			foreach (GameObject step in steps)
+				if (step.activeSelf && !shown.Contains(step.name))
+					shown.Add(step.name);
+			return RaceController.Instance.state == RaceControllerState.Racing;
+		}, 10f);
+		Assert.Equal(new[] { "Countdown 3", "Countdown 2", "Countdown 1", "Countdown Go!" }, shown);
 	}
 }

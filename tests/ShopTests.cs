@@ -57,6 +57,7 @@ public class ShopTests
 		Assert.Equal(40, ProfileManager.GetSoftCurrency());
 		Tap("Action");
 		Assert.False(DialogManager.isOpen);
+		Assert.False(DialogManager.isWaitDialog);
 	}
 
 	[Fact]

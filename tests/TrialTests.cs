@@ -66,6 +66,10 @@ public class TrialTests
 		RaceController race = RaceFromMap(1);
 		var trial = (TimeTrialEvent)race.currentEvent;
 		Racer player = race.Player;
+		// The HUD's stars are those of the best lap: none before a lap.
+		var hud = UnityEngine.Object.FindObjectOfType<TimeTrialHUD>();
+		Func<int> stars = () => (hud.goalStar1.enabled ? 1 : 0) + (hud.goalStar2.enabled ? 1 : 0) + (hud.goalStar3.enabled ? 1 : 0);
+		Assert.Equal(0, stars());
 		// Each lap's end as the frames see it: the first lap is timed from the race's start.
 		var lapEnds = new List<float> { race.raceState.lapStartTime };
 		Func<bool> lapEnded = () => { if (player.CurrentLap > lapEnds.Count) lapEnds.Add(Time.time); return false; };
@@ -89,6 +93,7 @@ public class TrialTests
 		Assert.Same(player.historyBest, race.RacerGhost.replayHistory);
 		float normal = best < trial.timeThreeStar ? 1f : best < trial.timeTwoStar ? 0.66f : best < trial.timeOneStar ? 0.33f : 0f;
 		Assert.Equal(normal, PlayState.current.activeEventResult.normal);
+		Assert.Equal((int)Math.Round(normal * 3), stars());
 		StoresResult(trial);
 	}
 
