@@ -19,7 +19,8 @@ public class RaceProgressHUD : BaseHUD
     public override void Show()
     {
         // Show only subscribes to lap events; the bar appears on the player's first lap
-        // completion. Repeated Show calls add the handler again; OnDestroy unsubscribes it.
+        // completion. Repeated Show calls keep one handler; OnDestroy unsubscribes it.
+        Racer.OnLapComplete -= OnLapComplete;
         Racer.OnLapComplete += OnLapComplete;
     }
 

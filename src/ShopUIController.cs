@@ -24,8 +24,8 @@ public class ShopUIController : MonoBehaviour
 
     void OnMenuOpen()
     {
-        // Set again below only if this opening starts the fetch, so only that fetch's failure
-        // shows a dialog.
+        // Set again below if this opening starts or waits on a fetch, so only that fetch's
+        // failure shows a dialog.
         triggeredFetch = false;
         // Called before the data check so stale items are cleared at once.
         shopList.Refresh();
@@ -45,6 +45,7 @@ public class ShopUIController : MonoBehaviour
         if (StoreController.Instance.isFetching)
         {
             fetchingProductDataTween.Show(false);
+            triggeredFetch = true;
         }
         else if (!StoreController.Instance.hasProductData)
         {
@@ -62,13 +63,14 @@ public class ShopUIController : MonoBehaviour
 
     void OnEnable()
     {
-        // Assumes StoreController.Instance exists when enabled, unlike the null checks elsewhere.
-        StoreController.Instance.onFetchComplete += Instance_onFetchComplete;
+        if (StoreController.Instance != null)
+            StoreController.Instance.onFetchComplete += Instance_onFetchComplete;
     }
 
     void OnDisable()
     {
-        StoreController.Instance.onFetchComplete -= Instance_onFetchComplete;
+        if (StoreController.Instance != null)
+            StoreController.Instance.onFetchComplete -= Instance_onFetchComplete;
     }
 
     void Instance_onFetchComplete(bool success)
@@ -81,7 +83,7 @@ public class ShopUIController : MonoBehaviour
         }
         else
         {
-            // Failures of fetches started elsewhere are ignored here.
+            // Failures of fetches the shop did not wait on are ignored here.
             if (triggeredFetch)
             {
                 triggeredFetch = false;

@@ -136,6 +136,7 @@ public class StoreController : MonoBehaviour
         else
         {
             Debug.Log("Failed!");
+            fetchFailed = true;
         }
 
         if (onFetchComplete != null)

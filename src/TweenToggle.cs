@@ -111,6 +111,12 @@ public class TweenToggle : MonoBehaviour {
 			}
 		}else{
 			CompleteHide();
+			if (!isTweening && queuedToShow != null) {
+				foreach (var other in queuedToShow) {
+					other.Show(false);
+				}
+				queuedToShow = null;
+			}
 		}
 	}
 

@@ -192,12 +192,12 @@ public class UIMenuRoot: MonoBehaviour
 
         if (destroyMenuOnRelease)
         {
-            menus.Remove(menu.type);
-
             if(menuStack.Contains(menu))
                 Debug.LogError("Cannot destroy a menu while it is still in the stack");
             else
             {
+                menus.Remove(menu.type);
+
                 if (menu.externalObjects != null)
                 {
                     foreach (Transform trans in menu.externalObjects)

@@ -54,8 +54,11 @@ public class UIPopupController : MonoBehaviour
 
         isOpen = false;
 
-        controller.root.EnableInput(false);
-        ControlManager.BlockInput();
+        if (!controller.isStandAloneLoad)
+        {
+            controller.root.EnableInput(false);
+            ControlManager.BlockInput();
+        }
 
         if (immediate)
         {
