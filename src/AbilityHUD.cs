@@ -9,7 +9,7 @@ public class AbilityHUD : BaseHUD
 	/// <summary>
 	/// The singleton instance of the AbilityHUD.
 	/// </summary>
-	public AbilityHUD Instance { get; private set; }
+	public static AbilityHUD Instance { get; private set; }
 
 	#region Vars
 	/// <summary>

@@ -65,6 +65,8 @@ public class CoinCountHUD : BaseHUD
 		var player = RaceController.Instance.Player;
 		player.OnCollect -= OnCollect;
 		toggle.OnShowComplete -= OnShowComplete;
+		// Deactivating stops a waiting hide timer, so the next show starts a new one.
+		hideInProgress = false;
 	}
 
 	public override void Show()

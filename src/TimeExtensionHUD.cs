@@ -130,9 +130,8 @@ public class TimeExtensionHUD : BaseHUD
             }
 
 
-            // The time turns limitedTimeColor at 5 seconds or less within the current minute, and
-            // also at 1:05.
-            var labelColor = (sec <= 5) ? limitedTimeColor : Color.white;
+            // The time turns limitedTimeColor at 5 seconds or less.
+            var labelColor = (min == 0 && sec <= 5) ? limitedTimeColor : Color.white;
             var encodedColor = "[" + NGUIText.EncodeColor(labelColor) + "]";
             // For example, 83.45 seconds reads "1:23:45", with the last field in hundredths.
             timeLeftDisplay.text = encodedColor + string.Format("{0}:{1:00}:{2:00}", min, sec, ms);
