@@ -20,20 +20,22 @@ public class InstanceGroup : MonoBehaviour
 	private void Awake()
 	{
 		cachedTransform = this.transform;
+		// Made before the group registers, so Spawn and Recycle work before Start.
+		activeInstances = new HashSet<GameObject>();
+		cachedInstances = new Dictionary<GameObject, Stack<GameObject>>();
+		activeCacheMap = new Dictionary<int, GameObject>();
 		InstanceManager.RegisterGroup(this);
 	}
 	
 	private void Start()
 	{
-		// Spawn and Recycle depend on Start having run, since these collections are created here.
-		activeInstances = new HashSet<GameObject>();
-		cachedInstances = new Dictionary<GameObject, Stack<GameObject>>();
-		activeCacheMap = new Dictionary<int, GameObject>();
 		foreach (PrefabInstanceSettings setting in settings)
 		{
 			if (setting.prefab != null)
 			{
-				cachedInstances[setting.prefab] = new Stack<GameObject>();
+				// A pool made by a Spawn before Start keeps what was recycled into it.
+				if (!cachedInstances.ContainsKey(setting.prefab))
+					cachedInstances[setting.prefab] = new Stack<GameObject>();
 				for (int i = 0; i < setting.initalPoolSize; i++)
 				{
 					GameObject clone = UnityEngine.Object.Instantiate(setting.prefab, Vector3.zero, Quaternion.identity) as GameObject;

@@ -178,4 +178,22 @@ public class TrackToolsTests
 		EngineHost.Advance(1.5f);
 		Assert.All(coins.items, c => Assert.False(c.activeSelf));
 	}
+
+	// A group registers as it wakes: what looks it up before the group's Start spawns from it and recycles into it,
+	// and the pool keeps what was recycled.
+	[Fact]
+	public void InstanceGroupSpawnsAndRecyclesBeforeItsStart()
+	{
+		EngineHost.Reset();
+		GameObject prefab = new GameObject("Pad");
+		EngineHost.MakePrefab(prefab);
+		new GameObject("Pads").AddComponent<InstanceGroup>();
+		InstanceGroup pads = InstanceManager.Groups["Pads"];
+		Transform pad = pads.Spawn(prefab, Vector3.zero, Vector3.forward);
+		pads.Recycle(pad);
+		Assert.False(pad.gameObject.activeSelf);
+		EngineHost.Step();
+		Assert.Same(pad, pads.Spawn(prefab, Vector3.up, Vector3.forward));
+		Assert.True(pad.gameObject.activeSelf);
+	}
 }
