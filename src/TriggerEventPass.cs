@@ -16,14 +16,14 @@ public class TriggerEventPass : MonoBehaviour
         PassEvent(triggerEnterHandler, collider);
     }
 
-    void OnnTriggerExit(Collider collider)
-    {
-        PassEvent(triggerStayHandler, collider);
-    }
-
-    void OnnTriggerStay(Collider collider)
+    void OnTriggerExit(Collider collider)
     {
         PassEvent(triggerExitHandler, collider);
+    }
+
+    void OnTriggerStay(Collider collider)
+    {
+        PassEvent(triggerStayHandler, collider);
     }
 
     void PassEvent(string handler, Collider collider)

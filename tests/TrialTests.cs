@@ -155,6 +155,18 @@ public class TrialTests
 		Assert.Equal(left + extension.timePerGate, state.timeLeft);
 		Assert.Equal(1, state.timeGatesHit);
 		NextGate(gates, extension.gateSpacing + extension.gateSpacingIncriment);
+
+		// A relay wired to stay and exit forwards each to its own handler: staying in a barrier, then leaving a gate.
+		TriggerEventPass relay = gates[2].transform.FindChild("Barrier 6").GetComponent<TriggerEventPass>();
+		relay.triggerStayHandler = "OnBarrierHit";
+		relay.SendMessage("OnTriggerStay", body);
+		Assert.Equal(1, state.timeGatesHit);
+		NextGate(gates, extension.gateSpacing + extension.gateSpacingIncriment);
+		relay = gates[3].transform.FindChild("Gate 0").GetComponent<TriggerEventPass>();
+		relay.triggerExitHandler = "OnGateHit";
+		relay.SendMessage("OnTriggerExit", body);
+		Assert.Equal(left + 2 * extension.timePerGate, state.timeLeft);
+		NextGate(gates, extension.gateSpacing + 2 * extension.gateSpacingIncriment);
 	}
 
 	// The one gate placed since those known, spacing on from the player.
