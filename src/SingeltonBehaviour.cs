@@ -13,7 +13,7 @@ public abstract class SingeltonBehaviour<T> : MonoBehaviour where T : SingeltonB
 
     /// <summary>
     /// Finds an existing T in the scene, or creates a GameObject carrying T when none exists. Init
-    /// runs whenever this getter assigns the instance.
+    /// runs when this getter finds the instance; a created one runs it in its own Awake.
     /// </summary>
     public static T instance
 	{
@@ -31,8 +31,8 @@ public abstract class SingeltonBehaviour<T> : MonoBehaviour where T : SingeltonB
                     if (privateInstance == null)
                  	    Debug.LogError("Something bad happened when trying to instantiate " +typeof (T));
                 }
-
-				privateInstance.Init();
+				else
+					privateInstance.Init();
 			}
 			return privateInstance;
 		}
