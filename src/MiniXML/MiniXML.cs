@@ -206,7 +206,7 @@ namespace MiniXML {
                 //Append the attributes...
                 foreach (var s in attributeList) {
                     // Attributes are written in the dictionary's enumeration order.
-                    output += " " + s.Key + "=\"" + s.Value + "\"";
+                    output += " " + s.Key + "=\"" + System.Security.SecurityElement.Escape(s.Value) + "\"";
                 }
 
                 //Do we have any children?
