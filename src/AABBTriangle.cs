@@ -223,7 +223,11 @@ internal static class AABBTriangle {
 		MinMax(v0.z, v1.z, v2.z, out min, out max);
 		if (min > boundsHalfSize.z || max < -boundsHalfSize.z)
 			return false;
-		// None of the twelve axes tested separates the shapes.
+
+		// test the box against the triangle's plane, the thirteenth axis
+		if (!PlaneAABBOverlap(Vector3.Cross(e0, e1), v0, boundsHalfSize))
+			return false;
+		// None of the thirteen axes tested separates the shapes.
 		return true;
 	}
 }
