@@ -441,7 +441,7 @@ public static class AMExtensions {
 
 	public static Vector3 Pitch(this Vector3 vector, float angle)
 	{
-		return vector.Rotate(angle, Vector3.up);
+		return vector.Rotate(angle, Vector3.right);
 	}
 
 	public static Vector3 Roll(this Vector3 vector, float angle)
@@ -451,7 +451,7 @@ public static class AMExtensions {
 
 	public static Vector3 Yaw(this Vector3 vector, float angle)
 	{
-		return vector.Rotate(angle, Vector3.right);
+		return vector.Rotate(angle, Vector3.up);
 	}
 
 	// swaps vertices to create a new vector
