@@ -178,4 +178,20 @@ public class TrackToolsTests
 		EngineHost.Advance(1.5f);
 		Assert.All(coins.items, c => Assert.False(c.activeSelf));
 	}
+
+	// A camera path's control points turn with its object, as the intro paths that the editor lays: here the object
+	// faces +x and the points look 30 degrees down, so the camera looks down along +x.
+	[Fact]
+	public void MotionPathPointsTurnWithTheirObject()
+	{
+		EngineHost.Reset();
+		MotionPath path = new GameObject("Intro Path").AddComponent<MotionPath>();
+		path.transform.rotation = Quaternion.Euler(0, 90, 0);
+		Quaternion down = Quaternion.Euler(30, 0, 0);
+		path.controlPoints = new List<SimpleTransform> { new SimpleTransform(Vector3.zero, down, Vector3.one), new SimpleTransform(Vector3.forward * 10, down, Vector3.one) };
+		path.UpdatePath();
+
+		foreach (float distance in new[] { 0f, 5f, path.PathLength })
+			Assert.True(path.transform.rotation * down == path.GetRotationAtDistance(distance), distance.ToString());
+	}
 }
