@@ -59,13 +59,13 @@ static public class GUITools
 		
 		xend = Mathf.Round(x2);
 		yend = y2 + gradient * (xend - x2);
-		xgap = MathUtility.RFractPart(x2 + 0.5f);
+		xgap = MathUtility.FractPart(x2 + 0.5f);
 		var xpxl2 = xend;
 		var ypxl2 = Mathf.Floor(yend);
 		DrawPixel(texture, (int)xpxl2, (int)ypxl2, color, steep, MathUtility.RFractPart(yend) * xgap);
 		DrawPixel(texture, (int)xpxl2, (int)ypxl2 + 1, color, steep, MathUtility.FractPart(yend) * xgap);
 		
-		var intery = yend + gradient;
+		var intery = y1 + gradient * (xpxl1 + 1 - x1);
 		
 		for (var x = xpxl1 + 1; x < xpxl2; x++)
 		{
