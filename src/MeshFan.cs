@@ -13,8 +13,8 @@ public class MeshFan: MeshData
     {
         this.InitTriangulation(winding);
 
-        // Vertex 0 is the hub. With fewer than two vertices no triangle is added.
-        for (int i = 0, c = this.VertexCount - 1; i < c; i++) {
+        // Vertex 0 is the hub. With fewer than three vertices no triangle is added.
+        for (int i = 1, c = this.VertexCount - 1; i < c; i++) {
             this.AddTriangle(0, i, i + 1);
         }
     }

@@ -84,6 +84,8 @@ public class SoidArc : TrackSurface
 		uv.uv0.ClearUVs();
 		uv.uv1.ClearUVs();
 		uv.uv2.ClearUVs();
+		if(uvCapArc)
+			uvCapArc.ClearUVs();
 
 		List<MeshData> meshes = new List<MeshData>();
 
@@ -192,6 +194,8 @@ public class SoidArc : TrackSurface
 		Vector3 point = curve.Position(t);
 		Vector3 direction = curve.Direction(t);		
 		Quaternion rotation = Quaternion.LookRotation(direction, GetUpVector(t));
+		// The cap's normal: the curve's direction, flipped when asked.
+		direction = normalDirection.Apply(direction);
 		Vector2 pivot = Vector2.one*0.5f;
 
 		for(int j = 0; j < arcSegments+1; ++j)

@@ -79,6 +79,7 @@ public class SurfaceTunnel : TrackSurface {
 		uv.uv0.ClearUVs ();
 		uv.uv1.ClearUVs ();
 		uv.uv2.ClearUVs ();
+		if (uvCapArc) uvCapArc.ClearUVs ();
 
 		var meshData = new List<MeshData> ();
 		// The patch grid is (curveSegments + 1) by (arcSegments + 1) vertices. Each ring must add
@@ -179,6 +180,7 @@ public class SurfaceTunnel : TrackSurface {
         var position = curve.Position( t );
         var normal = curve.Direction( t );
         var rot = Quaternion.LookRotation( normal, GetUpVector( t ) );
+		normal = normalDirection.Apply( normal );
 		var uvCenter = Vector2.one * 0.5f;
 
 		for (int i = 0; i < arcSegments + 1; i++) 

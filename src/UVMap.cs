@@ -78,10 +78,9 @@ public class UVMap : GameData, IEnumerable {
 
 	public UVChannels Channels {
 		get {
-			// Only these exact enabled combinations are recognised. The FirstAndSecond case is
-			// keyed on uv1 alone, and any other mix returns None.
+			// Only these exact enabled combinations are recognised; any other mix returns None.
 			if( uv0.enabled && !uv1.enabled && !uv2.enabled ) return UVChannels.First;
-			if( !uv0.enabled && uv1.enabled && !uv2.enabled ) return UVChannels.FirstAndSecond;
+			if( uv0.enabled && uv1.enabled && !uv2.enabled ) return UVChannels.FirstAndSecond;
 			if( uv0.enabled && !uv1.enabled && uv2.enabled ) return UVChannels.FirstAndLightmap;
 			if( uv0.enabled && uv1.enabled && uv2.enabled ) return UVChannels.All;
 			return UVChannels.None;

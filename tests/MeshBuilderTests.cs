@@ -26,7 +26,8 @@ public class MeshBuilderTests
 		Assert.All(recalculated.normals, n => Assert.Equal(new Vector3(0, 0, normalZ), n));
 	}
 
-	// A straight curve 3 units along +z, radius 5, 4 curve segments by 6 arc segments, every cap on.
+	// A straight curve 3 units along +z, radius 5, 4 curve segments by 6 arc segments, every cap on, every UV map with
+	// its first and second sets; built twice, as the editor rebuilds it.
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
@@ -35,19 +36,22 @@ public class MeshBuilderTests
 		TrackSurface surface;
 		if(tunnel)
 			surface = new SurfaceTunnel { curveSegments = 4, arcSegments = 6, capStart = true, capEnd = true, capArc = true,
-				uvCapStart = new UVMap(), uvCapEnd = new UVMap(), uvCapArc = new UVMap() };
+				uvCapStart = TwoSets(), uvCapEnd = TwoSets(), uvCapArc = TwoSets() };
 		else
 			surface = new SoidArc { curveSegments = 4, arcSegments = 6, capStart = true, capEnd = true, capArc = true,
-				uvCapStart = new UVMap(), uvCapEnd = new UVMap(), uvCapArc = new UVMap() };
+				uvCapStart = TwoSets(), uvCapEnd = TwoSets(), uvCapArc = TwoSets() };
 		surface.curve = new CubicBezier(Vector3.zero, Vector3.forward, Vector3.forward * 2, Vector3.forward * 3);
-		surface.uv = new UVMap(new UVData(true));
+		surface.uv = TwoSets();
 		surface.startRotation = surface.endRotation = Quaternion.identity;
 
+		surface.GenerateMesh();
 		Mesh mesh = surface.GenerateMesh();
 
-		// Tube 5 rings of 7, arc cap 2 per ring, two fans of 7; triangles: 4x6 quads, 4 strip quads, 6 per fan.
+		// Tube 5 rings of 7, arc cap 2 per ring, two fans of 7; triangles: 4x6 quads, 4 strip quads, 5 per fan.
 		Assert.Equal(5 * 7 + 5 * 2 + 2 * 7, mesh.vertexCount);
-		Assert.Equal((4 * 6 * 2 + 4 * 2 + 2 * 6) * 3, mesh.triangles.Length);
+		Assert.Equal((4 * 6 * 2 + 4 * 2 + 2 * 5) * 3, mesh.triangles.Length);
+		Assert.Equal(mesh.vertexCount, mesh.uv.Length);
+		Assert.Equal(mesh.vertexCount, mesh.uv1.Length);
 
 		// NormalDirection.Normal keeps the arc's normals: the ring starts straight down (angle 0)
 		// and every tube normal points out from the curve.
@@ -60,5 +64,16 @@ public class MeshBuilderTests
 			Assert.True(Mathf.Abs(outward.magnitude - 5) < 1e-4f);
 			Assert.True((normals[i] - outward / 5).magnitude < 1e-4f);
 		}
+		// The start cap faces back out of the tube's start, the end cap forward out of its end.
+		for(int i = 0; i < 7; i++)
+		{
+			Assert.Equal(Vector3.back, normals[5 * 7 + 5 * 2 + i]);
+			Assert.Equal(Vector3.forward, normals[5 * 7 + 5 * 2 + 7 + i]);
+		}
+	}
+
+	static UVMap TwoSets()
+	{
+		return new UVMap(new UVData(true), new UVData(true));
 	}
 }
