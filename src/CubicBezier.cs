@@ -87,10 +87,10 @@ public class CubicBezier
 
 	void SubdivideCubicSpline(List<Vector4> points, Vector3 p1, Vector3 p2, Vector3 p3, Vector3 p4, float tStart, float tEnd)
 	{
-		// v1 + v2 + v3 equals (p4 - p1) + (p3 - p2) and serves as a rough segment length.
+		// v1 + v2 + v3 equals p4 - p1, the chord, and serves as the segment length.
 		Vector3 v1 = p2 - p1;
 		Vector3 v2 = p3 - p2;
-		Vector3 v3 = p4 - p2;
+		Vector3 v3 = p4 - p3;
 		
 		float d_sqr = (v1 + v2 + v3).sqrMagnitude;
 		// Too short to split further, however sharp the bend.

@@ -186,7 +186,7 @@ public class EdgeExtension : MonoBehaviour {
 			// Only edges shared with this triangle are linked.
 			if (index >= 0)
 			{
-				this[index].otherTriangle = edge.otherTriangle;
+				this[index].otherTriangle = edge.triangle;
 				edge.otherTriangle = this[index].triangle;
 			}
 		}
