@@ -26,7 +26,7 @@ public class StaticDecal : MonoBehaviour {
     /// forward by more than that are kept.
     /// </summary>
     [Range(0f,1f)]
-    public float slopeBias = 100f;
+    public float slopeBias = 0.5f;
 
     private HashSet<Transform> colliderTransforms = new HashSet<Transform>();
 
@@ -95,7 +95,7 @@ public class StaticDecal : MonoBehaviour {
             {
                 if(filter != null)
                 {
-                    colliderTransforms.Add(collider.transform);
+                    colliderTransforms.Add(filter.transform);
                 }
             }
         }
@@ -401,8 +401,10 @@ public class StaticDecal : MonoBehaviour {
             float t1 = w2.y - w1.y;
             float t2 = w3.y - w1.y;
  
-            // A triangle whose UVs are collinear makes this determinant zero and r infinite.
-            float r = 1.0f / (s1 * t2 - s2 * t1);
+            // A triangle whose UVs are collinear (edge-on to the decal) makes this determinant zero, or
+            // nearly so by rounding; it then adds no direction.
+            float det = s1 * t2 - s2 * t1;
+            float r = Mathf.Abs(det) < 1e-5f ? 0f : 1.0f / det;
  
             Vector3 sdir = new Vector3((t2 * x1 - t1 * x2) * r,	(t2 * y1 - t1 * y2) * r, (t2 * z1 - t1 * z2) * r);
             Vector3 tdir = new Vector3((s1 * x2 - s2 * x1) * r, (s1 * y2 - s2 * y1) * r, (s1 * z2 - s2 * z1) * r);

@@ -69,8 +69,8 @@ public class TrackToolsTests
 		world = local.Select(v => decal.transform.TransformPoint(v)).ToArray();
 		Assert.NotEmpty(local);
 		Assert.All(local, v => Assert.True(Mathf.Abs(v.x) <= 0.5001f && Mathf.Abs(v.y) <= 0.5001f && Mathf.Abs(v.z) <= 0.5001f, v.ToString()));
-		// Lifted off the face by surfaceOffset times the box's depth (0.001 x 2) along the corners' normals.
-		Assert.All(world, w => Assert.InRange(w.y - Top, 0f, 0.003f));
+		// Lifted off the face by surfaceOffset times the box's depth (0.001 x 2 here) along the corners' normals.
+		Assert.All(world, w => Assert.InRange(w.y - Top, 0f, 0.0015f * decal.transform.localScale.z));
 		int[] triangles = mesh.triangles;
 		float area = 0;
 		for (int i = 0; i < triangles.Length; i += 3)
@@ -81,17 +81,32 @@ public class TrackToolsTests
 	[Fact]
 	public void DecalProjectsOntoTheSurfaceInsideItsBox()
 	{
-		StaticDecal middle = null, edge = null;
+		StaticDecal middle = null, edge = null, deep = null, walls = null, parented = null;
 		int middleTriangles = 0;
 		// Made with the scene, projected once they are awake; the second lies across the surface's end at z = 100.
-		LoadTrack(_ =>
+		// The third is deep enough to reach the bottom face too; the fourth, wider, takes every slope, so also the side
+		// walls (edge-on to it); the fifth looks onto a copy of the surface whose collider is on a child.
+		LoadTrack(point =>
 		{
 			middle = MakeDecal("Middle", 50, new Vector3(4, 6, 2));
 			edge = MakeDecal("Edge", Length, new Vector3(4, 6, 2));
+			deep = MakeDecal("Deep", 20, new Vector3(4, 6, 8));
+			deep.transform.position = new Vector3(0, 0, 20);
+			walls = MakeDecal("Walls", 25, new Vector3(8, 6, 2));
+			walls.slopeBias = 1;
+			GameObject scenery = new GameObject("Scenery");
+			scenery.transform.position = Vector3.right * 100;
+			scenery.AddComponent<MeshFilter>().sharedMesh = point.GetComponent<MeshFilter>().sharedMesh;
+			Kit.Make<MeshCollider>("Scenery Collider", scenery).sharedMesh = scenery.GetComponent<MeshFilter>().sharedMesh;
+			parented = MakeDecal("Parented", 50, new Vector3(4, 6, 2));
+			parented.transform.position += Vector3.right * 100;
 		}, () =>
 		{
 			middleTriangles = TrackTools.PlaceDecal(middle);
 			TrackTools.PlaceDecal(edge);
+			TrackTools.PlaceDecal(deep);
+			TrackTools.PlaceDecal(walls);
+			TrackTools.PlaceDecal(parented);
 		});
 
 		Vector3[] world;
@@ -107,6 +122,22 @@ public class TrackToolsTests
 		Assert.Equal(4f * 3f, CheckOnTopFace(edge, out world), 2);
 		Assert.Equal(Length - 3, world.Min(w => w.z), 3);
 		Assert.Equal(Length, world.Max(w => w.z), 3);
+
+		// The bottom face faces away from the box and is left out. The walls add no tangent direction: on the top
+		// face's triangles the tangents run along the box's width, with their handedness. The copy's mesh is found on
+		// the collider's parent.
+		Assert.Equal(4f * 6f, CheckOnTopFace(deep, out world), 2);
+		Mesh wallMesh = walls.GetComponent<MeshFilter>().sharedMesh;
+		Vector3[] v = wallMesh.vertices;
+		Vector4[] tangents = wallMesh.tangents;
+		int[] t = wallMesh.triangles;
+		int onTop = 0;
+		for (int i = 0; i < t.Length; i += 3)
+			if (v[t[i]].z < 0.01f && v[t[i + 1]].z < 0.01f && v[t[i + 2]].z < 0.01f)
+				for (int k = i; k < i + 3; k++, onTop++)
+					Assert.True(tangents[t[k]].x > 0.5f && tangents[t[k]].w == -1f, v[t[k]] + " " + tangents[t[k]]);
+		Assert.InRange(onTop, 1, t.Length - 1);
+		Assert.Equal(4f * 6f, CheckOnTopFace(parented, out world), 2);
 	}
 
 	// The generated tube's seam (first and last vertex of each ring at one place) is an open edge until
