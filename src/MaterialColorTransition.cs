@@ -75,7 +75,7 @@ public class MaterialColorTransition : BaseTransition
         {
             foreach (Material m in r.materials)
             {
-                if (m.HasProperty(name))
+                if (m.HasProperty("_Color"))
                 {
                     m.color = color;
                 }
