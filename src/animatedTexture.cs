@@ -6,11 +6,11 @@ public class animatedTexture : MonoBehaviour {
 	public float timeBetweenFrames = 0.3f;
 
 	/// <summary>
-	/// Loops forever through images, holding each for timeBetweenFrames seconds; started by name on
+	/// Loops through images while there are any, holding each for timeBetweenFrames seconds; started by name on
 	/// each enable.
 	/// </summary>
 	IEnumerator play() {
-		while(true){
+		while(images.Length > 0){
 			for(int i = 0; i < images.Length; i++){
 				renderer.material.SetTexture("_MainTex", images[i]);
 				yield return new WaitForSeconds(timeBetweenFrames);
