@@ -63,12 +63,12 @@ public class PerformanceManager : MonoBehaviour
             // LOD becomes 100 and then stays there.
             if (frameRate < minFramerate && Shader.globalMaximumLOD > minShaderLOD)
             {
-                SetShaderLOD(Shader.globalMaximumLOD - 100);
+                SetShaderLOD(Mathf.Clamp(Shader.globalMaximumLOD - shaderLODStepSize, minShaderLOD, maxShaderLOD));
             }
 
             if (frameRate > maxFramerate && Shader.globalMaximumLOD < maxShaderLOD)
             {
-                SetShaderLOD(Shader.globalMaximumLOD + 100);
+                SetShaderLOD(Mathf.Clamp(Shader.globalMaximumLOD + shaderLODStepSize, minShaderLOD, maxShaderLOD));
             }
             
         }
