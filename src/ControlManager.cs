@@ -236,9 +236,9 @@ public class ControlManager : MonoBehaviour {
 	public static bool controllerConnected {
 		get {
 			foreach (var device in InputManager.Devices) {
-				// Any device besides tilt, tap and Android profiles counts, so keyboard attachment
-				// counts as a controller.
-				if(!isUnityProfile<TiltProfile>(device) && !isUnityProfile<AndroidProfile>(device) && !isUnityProfile<SoftButtonProfile>(device)) {
+				// Any device besides tilt, tap, keyboard and Android profiles counts: the keyboard device
+				// is attached on every device, so it is no controller.
+				if(!isUnityProfile<TiltProfile>(device) && !isUnityProfile<AndroidProfile>(device) && !isUnityProfile<SoftButtonProfile>(device) && !isUnityProfile<KeyboardProfile>(device)) {
 					return true;
 				}
 			}

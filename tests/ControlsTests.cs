@@ -64,6 +64,8 @@ public class ControlsTests
 		left.SendMessage("OnPress", true);
 		EngineHost.Advance(0.3f);
 		Assert.Equal(-1f, player.inputSteer);
+		// Tap mode with no controller attached (the keyboard is none): the HUD shows its steering arrows.
+		Assert.Contains(EngineHost.AllActiveObjects(), o => o.name == "Rotation Arrows");
 		left.SendMessage("OnPress", false);
 		EngineHost.Step();
 		Assert.Equal(0f, player.inputSteer);
