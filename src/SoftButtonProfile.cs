@@ -51,8 +51,8 @@ public class SoftButtonProfile : UnityInputDeviceProfile
 		{
 			new InputControlMapping
 			{
-				// No Target is set here, so the InControl default target for this mapping applies.
 				Handle = "Move X",
+				Target = InputControlType.LeftStickX,
 				Source = new AxisSource(left, right),
 			},
 			new InputControlMapping

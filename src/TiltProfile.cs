@@ -48,13 +48,14 @@ public class TiltProfile : UnityInputDeviceProfile
 		{
 			new InputControlMapping
 			{
-				// Move X has no Target, so the InControl default target for this mapping applies.
 				Handle = "Move X",
+				Target = InputControlType.LeftStickX,
 				Source = tilt,
 			},
 			new InputControlMapping
 			{
 				Handle = "Kinect Move X",
+				Target = InputControlType.LeftStickX,
 				Source = kinect,
 			},
 			new InputControlMapping

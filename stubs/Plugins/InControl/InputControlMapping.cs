@@ -6,11 +6,8 @@ namespace InControl
 	{
 		public string Handle { get; set; }
 
-		/// <summary>
-		/// The control the source drives. A mapping that names none drives the left stick's X axis (the
-		/// game's "Move X" mappings leave it unset and steer through LeftStickX).
-		/// </summary>
-		public InputControlType Target { get; set; } = InputControlType.LeftStickX;
+		/// <summary>The control the source drives; a mapping that names none drives None, which nothing reads.</summary>
+		public InputControlType Target { get; set; }
 
 		public InputControlSource Source { get; set; }
 	}
