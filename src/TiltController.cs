@@ -109,14 +109,20 @@ public class TiltController : MonoBehaviour {
             {
                 case TiltControlMode.Acceleration:
                     float tmp = 0;
+                    float period = 0;
                     if (Input.accelerationEventCount > 0)
                     {
-                        // Sums x acceleration weighted by each event's deltaTime. Two events of
-                        // x=0.5 at 0.02 s give 0.02. With no events the target is 0 and the value
-                        // eases back to centre.
+                        // Averages x acceleration over the frame's events, each weighted by its
+                        // deltaTime. Two events of x=0.5 at 0.02 s give 0.5. With no events the
+                        // target is 0 and the value eases back to centre.
                         foreach (var e in Input.accelerationEvents)
                         {
                             tmp += e.acceleration.x * e.deltaTime;
+                            period += e.deltaTime;
+                        }
+                        if (period > 0)
+                        {
+                            tmp /= period;
                         }
                     }
                     

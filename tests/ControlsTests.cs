@@ -112,6 +112,23 @@ public class ControlsTests
 	}
 
 	[Fact]
+	public void WithoutAGyroscopeTheAccelerometerSteersInTiltMode()
+	{
+		StartGame();
+		// A phone without a gyroscope: its tilt controller reads the accelerometer.
+		SystemInfo.supportsGyroscope = false;
+		var tilt = UnityEngine.Object.FindObjectOfType<TiltController>();
+		UnityEngine.Object.DestroyImmediate(tilt);
+		tilt.gameObject.AddComponent<TiltController>();
+		OptionsManager.SetControlMode(ControlMode.Tilt);
+		Racer player = Race(() => Tap("Play Now"));
+
+		EngineHost.SetAcceleration(new Vector3(0.3f, 0f, -0.95f));
+		EngineHost.Advance(1f);
+		Assert.True(player.inputSteer > 0.25f, "steer " + player.inputSteer);
+	}
+
+	[Fact]
 	public void PauseStopsRaceTimeUntilResumeAndQuitLeavesThePlayerPrefsUnchanged()
 	{
 		StartGame();
