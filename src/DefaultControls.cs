@@ -30,8 +30,9 @@ public class DefaultControls : BaseControls
 		RaceController.OnPlayerSpawned += OnPlayerSpawned;
 		RaceController.OnPlayerDestroyed += OnPlayerDestroyed;
 		
-		// Catches a player that was spawned before this script became enabled.
-		if(!player && RaceController.Instance.Player)
+		// Catches a player that was spawned before this script became enabled, or that it detached
+		// from when it was disabled.
+		if(RaceController.Instance.Player)
 		{
 			OnPlayerSpawned(RaceController.Instance.Player);
 		}

@@ -14,7 +14,8 @@ public abstract class PlayerControls : BaseControls
 	
 	private void Awake()
 	{
-		// Disabled at wake so no input is read before the race starts; OnRaceStart re-enables it.
+		// Disabled at wake so no input is read before the race starts; OnRaceStart activates and
+		// re-enables it.
 		gameObject.SetActive(false);
 		enabled = false;
 
@@ -32,6 +33,7 @@ public abstract class PlayerControls : BaseControls
 	
 	private void OnRaceStart(RaceController raceController)
 	{
+		gameObject.SetActive(true);
 		enabled = true;
 	}
 	

@@ -128,6 +128,24 @@ public class ControlsTests
 		Assert.True(player.inputSteer > 0.25f, "steer " + player.inputSteer);
 	}
 
+	// Controls in the track's scene beside the HUD's hide themselves at wake and join the player once racing starts;
+	// controls disabled and enabled again join it again.
+	[Fact]
+	public void ControlsInTheTrackSceneJoinThePlayerWhenRacingStarts()
+	{
+		StartGame();
+		Tap("Play Now");
+		Until(() => GlobalMenuOpen(MenuType.BoostShop), 30f);
+		var tap = new GameObject("Tap Controls").AddComponent<TapControls>();
+		var keys = new GameObject("Default Controls").AddComponent<DefaultControls>();
+		Racer player = Race(() => { });
+		Assert.Contains(tap, player.controlInputs);
+
+		keys.enabled = false;
+		keys.enabled = true;
+		Assert.Contains(keys, player.controlInputs);
+	}
+
 	[Fact]
 	public void PauseStopsRaceTimeUntilResumeAndQuitLeavesThePlayerPrefsUnchanged()
 	{
