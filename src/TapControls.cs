@@ -7,9 +7,9 @@ public class TapControls : PlayerControls
 
     private void OnSteerLeft(bool pressed)
     {
-        // Input is ignored while inactive, so a release that happens then is lost and the key can
-        // stay pressed.
-        if (player && this.gameObject.activeInHierarchy)
+        // A press is ignored while inactive; a release always counts, so the key cannot stay
+        // pressed.
+        if (!pressed || player && this.gameObject.activeInHierarchy)
         {
             if (pressed)
             {
@@ -24,7 +24,7 @@ public class TapControls : PlayerControls
 
     private void OnSteerRight(bool pressed)
     {
-        if (player && this.gameObject.activeInHierarchy)
+        if (!pressed || player && this.gameObject.activeInHierarchy)
         {
             if (pressed)
             {
