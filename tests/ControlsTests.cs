@@ -64,6 +64,8 @@ public class ControlsTests
 		left.SendMessage("OnPress", true);
 		EngineHost.Advance(0.3f);
 		Assert.Equal(-1f, player.inputSteer);
+		// Tap mode with no controller attached (the keyboard is none): the HUD shows its steering arrows.
+		Assert.Contains(EngineHost.AllActiveObjects(), o => o.name == "Rotation Arrows");
 		left.SendMessage("OnPress", false);
 		EngineHost.Step();
 		Assert.Equal(0f, player.inputSteer);
@@ -107,6 +109,41 @@ public class ControlsTests
 		// The player's first lap showed the restarted race's progress bar: the last race's HUD no longer answers.
 		Until(() => player.CurrentLap > 0, 10f);
 		Assert.Contains(EngineHost.AllActiveObjects(), o => o.GetComponent<RaceProgressHUD>() != null);
+	}
+
+	[Fact]
+	public void WithoutAGyroscopeTheAccelerometerSteersInTiltMode()
+	{
+		StartGame();
+		// A phone without a gyroscope: its tilt controller reads the accelerometer.
+		SystemInfo.supportsGyroscope = false;
+		var tilt = UnityEngine.Object.FindObjectOfType<TiltController>();
+		UnityEngine.Object.DestroyImmediate(tilt);
+		tilt.gameObject.AddComponent<TiltController>();
+		OptionsManager.SetControlMode(ControlMode.Tilt);
+		Racer player = Race(() => Tap("Play Now"));
+
+		EngineHost.SetAcceleration(new Vector3(0.3f, 0f, -0.95f));
+		EngineHost.Advance(1f);
+		Assert.True(player.inputSteer > 0.25f, "steer " + player.inputSteer);
+	}
+
+	// Controls in the track's scene beside the HUD's hide themselves at wake and join the player once racing starts;
+	// controls disabled and enabled again join it again.
+	[Fact]
+	public void ControlsInTheTrackSceneJoinThePlayerWhenRacingStarts()
+	{
+		StartGame();
+		Tap("Play Now");
+		Until(() => GlobalMenuOpen(MenuType.BoostShop), 30f);
+		var tap = new GameObject("Tap Controls").AddComponent<TapControls>();
+		var keys = new GameObject("Default Controls").AddComponent<DefaultControls>();
+		Racer player = Race(() => { });
+		Assert.Contains(tap, player.controlInputs);
+
+		keys.enabled = false;
+		keys.enabled = true;
+		Assert.Contains(keys, player.controlInputs);
 	}
 
 	[Fact]
