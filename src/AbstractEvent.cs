@@ -118,6 +118,6 @@ public abstract class AbstractEvent : ScriptableObject {
     /// Casts without checking; a wrong T throws InvalidCastException.
     /// </summary>
     public T GetAsType<T> ( ) where T : AbstractEvent {
-        return (T)(object)this;
+        return (T)this;
     }
 }

@@ -107,7 +107,7 @@ public class TimeTrialEvent : AbstractEvent
 	{
 		// Example: 300 along a 1200 track on lap 1 of 3 gives (1 + 0.25) / 3, about 0.42.
 		float d = racer.trackPointInfo.distance / Track.Instance.trackLength;
-		return ((float)racer.CurrentLap + d) / (float)laps;
+		return (racer.CurrentLap + d) / laps;
 	}
 
 	void OnRaceStart(RaceController rc)

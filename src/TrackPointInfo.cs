@@ -122,7 +122,7 @@ public class TrackPointInfo {
         {
             // Reference comparison, so an equal but separate instance, such as a Copy, does not
             // count.
-            return (object)this == (object)Track.Instance.controlPoints[index].FirstPoint;
+            return this == Track.Instance.controlPoints[index].FirstPoint;
         }
     }
 
@@ -130,7 +130,7 @@ public class TrackPointInfo {
     {
         get
         {
-            return (object)this == (object)Track.Instance.controlPoints[index].LastPoint;
+            return this == Track.Instance.controlPoints[index].LastPoint;
         }
     }
 
