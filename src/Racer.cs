@@ -378,20 +378,20 @@ public class Racer : MonoBehaviour, IComparer<Racer>
     protected virtual void Update()
     {
         //Gather the input signals from player controllers
-        Vector2 temp = Vector2.zero;
+        Vector2 input = Vector2.zero;
         foreach (BaseControls baseInput in controlInputs)
         {
-            temp += baseInput.InputData;
+            input += baseInput.InputData;
         }
 
-        inputSteer = temp.x;
-        inputThrust = temp.y;
+        inputSteer = input.x;
+        inputThrust = input.y;
 
         //====Render shadow sprite========
 
         RaycastHit hit;
         // Shadow follows the ground below within 50 units and hides when nothing is hit.
-        if (Physics.Raycast(cachedTransform.position, -transform.up, out hit, 50f, (int)shadowCastMask))
+        if (Physics.Raycast(cachedTransform.position, -transform.up, out hit, 50f, shadowCastMask))
         {
             if (!shadowTransform.gameObject.activeInHierarchy)
             {
