@@ -140,9 +140,8 @@ public class RaceController : MonoBehaviour {
     System.Reflection.MethodInfo GetStateMethod (RaceControllerState state) {
         // Example: RaceControllerState.Racing maps to the method named RacingState.
         string methodName = state.ToString() + "State";
-        var mi = GetType().GetMethod(methodName,
+        return GetType().GetMethod(methodName,
             System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-        return mi;
     }
 
     IEnumerator LoadingState ( ) {
@@ -385,7 +384,6 @@ public class RaceController : MonoBehaviour {
         Debug.Log("EVENT SEED = " + UnityEngine.Random.seed);
         racers = new List<Racer>();
 		Track track = Track.Instance;
-        Vehicle playerVehicle = PlayState.current.activeVehicle;
         RacerConfig playerConfig = RacerConfig.LoadPlayerConfig(currentVehicle);
         
 		// Create queue of vehicles

@@ -62,16 +62,16 @@ public class RacerGhost : Racer, IComparer<Racer>
         VehicleModelController vehicleModel = config.vehicle.prefab;
         modelController = Instantiate(vehicleModel) as VehicleModelController;
 
-        int skin = 0;
-        foreach (var i in config.vehicle.skins)
+        int skinIndex = 0;
+        foreach (var skin in config.vehicle.skins)
         {
             // Every skin with id "ghost" overwrites the choice, so the last match wins. If none
             // match, skinId is left unchanged.
-            if (i.id == "ghost")
+            if (skin.id == "ghost")
             {
-                config.skinId = skin;
+                config.skinId = skinIndex;
             }
-            skin++;
+            skinIndex++;
         }
 
         config = modelController.SetRaceContext(this.artTransform, config);
@@ -87,8 +87,6 @@ public class RacerGhost : Racer, IComparer<Racer>
         // The ghost is moved only by replay, so physics and collisions are turned off.
         cachedRigidbody.isKinematic = true;
         shadowTransform.gameObject.SetActive(false);
-
-        VehicleStats.BoostLevel boostLevel = engine.GetBoost(2);
 
         // Ghosts always show boost level 2 effects.
         fxController.ShowBoost();

@@ -69,7 +69,6 @@ public class TimeExtensionEvent : AbstractEvent {
 	public override float GetResultNormal ( ) {
 
 		// Figure out normal between gold, silver, bronze
-		RaceState raceState = RaceController.Instance.raceState;
 		Racer player = RaceController.Instance.Player;
 
 		float distance = player.FinishDistance;
