@@ -28,7 +28,7 @@ public class AIControls : BaseControls
 	public float steerDamping = 150f;
 	public float steerPower = 8f;
 
-	float previousWaypointDelta;
+	float previousSteerTarget;
 	public float steerVelocity;
 
 	void Awake()
@@ -181,8 +181,8 @@ public class AIControls : BaseControls
 		steerTarget += steerTarget > .5f ? -1f : steerTarget < -.5f ? 1f : 0f;
 		steerTarget *= steerPower;
 		
-		steerVelocity = steerTarget - previousWaypointDelta;
-		previousWaypointDelta = steerTarget;
+		steerVelocity = steerTarget - previousSteerTarget;
+		previousSteerTarget = steerTarget;
 
 		// A sudden change in steer target is damped to keep the steering from jittering between
 		// waypoints.

@@ -263,13 +263,13 @@ public class ClassicRaceEvent : AbstractEvent {
         var player = raceController.Player;
 
         // Figure out who isn't finished yet
-        List<Racer> m_racers = new List<Racer>();
+        List<Racer> unfinishedRacers = new List<Racer>();
         int finishedRacers = 0;
         foreach (Racer r in raceController.racers)
         {
             if (!r.FinishedRace)
             {
-                m_racers.Add(r);
+                unfinishedRacers.Add(r);
             }
             else
             {
@@ -278,12 +278,12 @@ public class ClassicRaceEvent : AbstractEvent {
         }
 
         // Sort from last 
-        if(m_racers.Count > 0)
+        if(unfinishedRacers.Count > 0)
         {
-            Utility.Sort(m_racers, AMExtensions.GetFirst(m_racers));
-            for (int i = 0; i < m_racers.Count; i++) {
+            Utility.Sort(unfinishedRacers, AMExtensions.GetFirst(unfinishedRacers));
+            for (int i = 0; i < unfinishedRacers.Count; i++) {
                 // Finished racers keep their places; unfinished ones are ranked after them.
-                m_racers[i].PositionInRace = i + 1 + finishedRacers;
+                unfinishedRacers[i].PositionInRace = i + 1 + finishedRacers;
             }
         }
     }

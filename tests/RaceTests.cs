@@ -90,7 +90,7 @@ public class RaceTests
 
 		var ai = race.racers.Find(r => !r.isPlayer).GetComponent<AIControls>();
 		var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-		var target = typeof(AIControls).GetField("previousWaypointDelta", flags);
+		var target = typeof(AIControls).GetField("previousSteerTarget", flags);
 		var steer = typeof(AIControls).GetField("steerDelta", flags);
 		int falling = 0;
 		for (int frame = 0; frame < 150; frame++)
