@@ -260,8 +260,6 @@ public class ClassicRaceEvent : AbstractEvent {
             return;
         }
 
-        var player = raceController.Player;
-
         // Figure out who isn't finished yet
         List<Racer> unfinishedRacers = new List<Racer>();
         int finishedRacers = 0;
