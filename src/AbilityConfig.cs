@@ -59,8 +59,6 @@ public class AbilityStun : AbilityConfig
 	
 	public override IEnumerator Execute (Racer racer, Ability ability)
 	{
-		RaceController rc = RaceController.Instance;
-		
 		Transform hardpoint = racer.modelController.GetHardpoint<Transform>(id);
 		
 		// Each shot gets its own instance, unlike the shared instance used by Show.
@@ -101,7 +99,6 @@ public class AbilityStun : AbilityConfig
 			}
 			
 			currentTime += Time.deltaTime;
-			float t = currentTime / duration;
 			
 			projectileDistance += speed * Time.deltaTime;
 			

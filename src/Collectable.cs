@@ -82,8 +82,6 @@ public class Collectable : MonoBehaviour
 
         Transform targetTransform = racer.transform;
         Transform localTransform = transform;
-        float targetDistance = collectionRadius * collectionRadius;
-        Vector3 velocity = Vector3.zero;
 
         float elapsedTime = 0f;
 

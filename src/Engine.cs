@@ -235,9 +235,6 @@ public class Engine
         // stunned or time-scaled racers.
         deltaTime *= racer.timeScale;
 
-		//Track our previous position
-		Vector3 oldPosition = transform.position;
-
 		//Total force to apply
 		Vector3 force = Vector3.zero;
 

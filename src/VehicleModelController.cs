@@ -125,7 +125,6 @@ public class VehicleModelController : MonoBehaviour
 		}
 		
 		contrailControllers=new List<VehicleContrailController>();
-		List<FXPrefab> unassigned = contrail.prefabs;
 		
 		// Each hardpoint takes the first prefab whose id matches its own; hardpoints without a
 		// match get nothing.
@@ -235,7 +234,6 @@ public class VehicleModelController : MonoBehaviour
 		return result;
 	}
 	public T GetHardpoint<T>(FXHardpoint.ID id) where T:Component {
-		List<T> result=new List<T>();
 		foreach (FXHardpoint hp in hardpoints) {
 			if (hp.id==id) {
 				T comp=hp.GetComponent<T>();
