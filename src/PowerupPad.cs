@@ -41,8 +41,8 @@ public class PowerupPad : Collectable {
             // A racer that already holds a powerup gets nothing, and the pad stays active.
             if (!racer.config.HasPowerup) {
                 // abilityList must not be empty; Next(Count) picks an index from 0 to Count - 1.
-                AbilityConfig a = abilityList[random.Next (abilityList.Count)];
-                racer.config.SetPowerupAbility (a);
+                AbilityConfig abilityConfig = abilityList[random.Next (abilityList.Count)];
+                racer.config.SetPowerupAbility (abilityConfig);
                 StartCoroutine(Respawn());
             }
         }

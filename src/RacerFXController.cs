@@ -55,9 +55,9 @@ public class RacerFXController : MonoBehaviour
         boostFXInstances = new Dictionary<Transform, Ability>();
         foreach (Transform t in boostHardpoints)
         {
-            var i = boostFX.Copy();
-            i.Hide(t, false);
-            boostFXInstances.Add(t, i);
+            var boostInstance = boostFX.Copy();
+            boostInstance.Hide(t, false);
+            boostFXInstances.Add(t, boostInstance);
         }
     }
 
