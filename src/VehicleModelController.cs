@@ -138,9 +138,9 @@ public class VehicleModelController : MonoBehaviour
 			}
 			
 			if (prefab!=null) {
-				GameObject contrailPrefab=(GameObject)GameObject.Instantiate(prefab);
+				GameObject contrailObject=(GameObject)GameObject.Instantiate(prefab);
 				
-				VehicleContrailController con= contrailPrefab.GetComponent<VehicleContrailController>();
+				VehicleContrailController con= contrailObject.GetComponent<VehicleContrailController>();
 				// Parent first, then reset the local transform so the effect sits exactly on the
 				// hardpoint.
 				con.transform.parent=hp.transform;
