@@ -125,7 +125,6 @@ public class VehicleModelController : MonoBehaviour
 		}
 		
 		contrailControllers=new List<VehicleContrailController>();
-		List<FXPrefab> unassigned = contrail.prefabs;
 		
 		// Each hardpoint takes the first prefab whose id matches its own; hardpoints without a
 		// match get nothing.
@@ -139,9 +138,9 @@ public class VehicleModelController : MonoBehaviour
 			}
 			
 			if (prefab!=null) {
-				GameObject contrailPrefab=(GameObject)GameObject.Instantiate(prefab);
+				GameObject contrailObject=(GameObject)GameObject.Instantiate(prefab);
 				
-				VehicleContrailController con= contrailPrefab.GetComponent<VehicleContrailController>();
+				VehicleContrailController con= contrailObject.GetComponent<VehicleContrailController>();
 				// Parent first, then reset the local transform so the effect sits exactly on the
 				// hardpoint.
 				con.transform.parent=hp.transform;
@@ -235,7 +234,6 @@ public class VehicleModelController : MonoBehaviour
 		return result;
 	}
 	public T GetHardpoint<T>(FXHardpoint.ID id) where T:Component {
-		List<T> result=new List<T>();
 		foreach (FXHardpoint hp in hardpoints) {
 			if (hp.id==id) {
 				T comp=hp.GetComponent<T>();
