@@ -108,7 +108,7 @@ public class TiltController : MonoBehaviour {
             switch (mode)
             {
                 case TiltControlMode.Acceleration:
-                    float tmp = 0;
+                    float targetAcceleration = 0;
                     float period = 0;
                     if (Input.accelerationEventCount > 0)
                     {
@@ -117,17 +117,17 @@ public class TiltController : MonoBehaviour {
                         // target is 0 and the value eases back to centre.
                         foreach (var e in Input.accelerationEvents)
                         {
-                            tmp += e.acceleration.x * e.deltaTime;
+                            targetAcceleration += e.acceleration.x * e.deltaTime;
                             period += e.deltaTime;
                         }
                         if (period > 0)
                         {
-                            tmp /= period;
+                            targetAcceleration /= period;
                         }
                     }
                     
                     
-                    currentAcceleration = Mathf.SmoothDamp(currentAcceleration,tmp, ref accelerationSmoothingVelocity,accelerationSmoothing);
+                    currentAcceleration = Mathf.SmoothDamp(currentAcceleration,targetAcceleration, ref accelerationSmoothingVelocity,accelerationSmoothing);
                     currentValue = Mathf.Clamp(currentAcceleration * tiltSensativity, -1, 1);
                     break;
                 case TiltControlMode.Gyroscope:
