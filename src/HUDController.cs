@@ -344,11 +344,11 @@ public class HUDController : MonoBehaviour
 	public void RefreshControls()
 	{
 		ControlMode mode = OptionsManager.GetControlMode();
-		// Despite the name, this is true only when no controller is connected and the tap control
+		// True only when no controller is connected and the tap control
 		// mode is selected, the one case where the on-screen arrows are needed.
-		bool isControllerConnected = !ControlManager.controllerConnected && mode == ControlMode.Tap;
-		rotationArrows.SetActive(isControllerConnected);
-		if (isControllerConnected)
+		bool showArrows = !ControlManager.controllerConnected && mode == ControlMode.Tap;
+		rotationArrows.SetActive(showArrows);
+		if (showArrows)
 		{
 			// Started by its string name so that it can be stopped by name; restarting resets the
 			// 10-second wait and the fade.
