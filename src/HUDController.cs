@@ -362,8 +362,8 @@ public class HUDController : MonoBehaviour
 	/// <returns>The out input arrows coroutine.</returns>
 	IEnumerator FadeOutInputArrows()
 	{
-		float fadeInDelay = 10;
-		float fadeInTime = 5f;
+		float fadeOutDelay = 10;
+		float fadeOutTime = 5f;
 
 		rotationArrowsSolid[0].enabled = true;
 		rotationArrowsSolid[1].enabled = true;
@@ -371,10 +371,10 @@ public class HUDController : MonoBehaviour
 		rotationArrowsSolid[0].color = Color.white;
 		rotationArrowsSolid[1].color = Color.white;
 
-		yield return new WaitForSeconds(fadeInDelay);
+		yield return new WaitForSeconds(fadeOutDelay);
 
 		float t = Time.time;
-		float endTime = t + fadeInTime;
+		float endTime = t + fadeOutTime;
 
 		// The fade stops early if the arrows are hidden, and the solid sprites are still turned
 		// off afterward.
@@ -384,7 +384,7 @@ public class HUDController : MonoBehaviour
 			{
 				// Gives the fraction of the fade time that is left. For example, with 2 of 5
 				// seconds left, alpha is 0.4.
-				float alpha = (endTime - Time.time) .PercentageOf(fadeInTime);
+				float alpha = (endTime - Time.time) .PercentageOf(fadeOutTime);
 				Color c = Color.white.WithAlpha(alpha);
 				rotationArrowsSolid[0].color = c;
 				rotationArrowsSolid[1].color = c;
