@@ -88,12 +88,12 @@ public class TimeExtensionHUD : BaseHUD
             var min = t.Minutes;
             var sec = t.Seconds;
             // Hundredths of a second; for example, 1234 ms gives 23.
-            var ms = t.Milliseconds / 10;
+            var hundredths = t.Milliseconds / 10;
 
-            if (ms >= 100)
+            if (hundredths >= 100)
             {
                 sec++;
-                ms = 0;
+                hundredths = 0;
             }
 
 
@@ -134,7 +134,7 @@ public class TimeExtensionHUD : BaseHUD
             var labelColor = (min == 0 && sec <= 5) ? limitedTimeColor : Color.white;
             var encodedColor = "[" + NGUIText.EncodeColor(labelColor) + "]";
             // For example, 83.45 seconds reads "1:23:45", with the last field in hundredths.
-            timeLeftDisplay.text = encodedColor + string.Format("{0}:{1:00}:{2:00}", min, sec, ms);
+            timeLeftDisplay.text = encodedColor + string.Format("{0}:{1:00}:{2:00}", min, sec, hundredths);
             distanceDisplay.text = string.Format("{0:n0}[sup]m[/sup]", player.RaceDistance);
         }
     }

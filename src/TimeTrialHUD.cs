@@ -135,14 +135,14 @@ public class TimeTrialHUD : BaseHUD
         var t = System.TimeSpan.FromSeconds(time);
         var min = t.Minutes;
         var sec = t.Seconds;
-        var ms = t.Milliseconds / 10;
+        var hundredths = t.Milliseconds / 10;
 
-        if (ms >= 100)
+        if (hundredths >= 100)
         {
             sec++;
-            ms = 0;
+            hundredths = 0;
         }
 
-        label.text = string.Format("{0}:{1:00}:{2:00}", min, sec, ms);
+        label.text = string.Format("{0}:{1:00}:{2:00}", min, sec, hundredths);
     }
 }
