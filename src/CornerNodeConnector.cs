@@ -126,15 +126,11 @@ public class CornerNodeConnector : NodeConnector
 	    
 	    if(normal < 0.5)
 	    {
-		    var pos = Vector3.Lerp(traversialSource.transform.position, corner, normal * 2);
-		    
-		    return pos;
+		    return Vector3.Lerp(traversialSource.transform.position, corner, normal * 2);
 	    }
 	    else
 	    {
-		    var pos = Vector3.Lerp(corner, traversialTarget.transform.position, (normal - 0.5f) * 2);
-		    
-		    return pos;
+		    return Vector3.Lerp(corner, traversialTarget.transform.position, (normal - 0.5f) * 2);
 	    }
     }
 }
