@@ -166,7 +166,7 @@ public class DialogManager : MonoBehaviour {
 	void Awake() {
 		Instance = this;
 
-		windowTween.OnHideComplete += positionTween_OnHideComplete;
+		windowTween.OnHideComplete += windowTween_OnHideComplete;
 		backpanelTween.OnHideComplete += backpanelTween_OnHideComplete;
 	}
 
@@ -191,7 +191,7 @@ public class DialogManager : MonoBehaviour {
 		}
 	}
 
-	void positionTween_OnHideComplete(TweenToggle sender) {
+	void windowTween_OnHideComplete(TweenToggle sender) {
 		if (dataStack.Count > 0) {
 			// When stepping, show the backpanel as well
 			backpanelTween.Show();
