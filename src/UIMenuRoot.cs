@@ -129,8 +129,8 @@ public class UIMenuRoot: MonoBehaviour
         // Additive loads finish on a later frame, so every Attach comes after this count is set.
         activeMenuLoads = preloadList.Count;
 
-		foreach (MenuType clip in preloadList)
-            Application.LoadLevelAdditive(clip.ToString());
+		foreach (MenuType menu in preloadList)
+            Application.LoadLevelAdditive(menu.ToString());
 	}
 
     public event OnLoadCompleteHandler onLoadComplete;
@@ -310,10 +310,10 @@ public class UIMenuRoot: MonoBehaviour
 
             menu.transform.parent = panel != null ? panel : target;
 
-            var camera = target.GetComponent<TitleMenuTarget>();
+            var menuTarget = target.GetComponent<TitleMenuTarget>();
 
-            if (camera != null)
-                camera.menuController = menu;
+            if (menuTarget != null)
+                menuTarget.menuController = menu;
         }
 		else
 			menu.transform.parent = uiRoot.transform;
