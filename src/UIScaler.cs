@@ -31,18 +31,18 @@ public class UIScaler : MonoBehaviour
 
     void UpdateRatio()
     {
-        float a = minRatio.x / minRatio.y;
-        float b = maxRatio.x / maxRatio.y;
+        float minAspect = minRatio.x / minRatio.y;
+        float maxAspect = maxRatio.x / maxRatio.y;
 
-        float c = Screen.width / (float)Screen.height;
+        float screenAspect = Screen.width / (float)Screen.height;
 
-        float d = b - a;
-        float e = c - a;
+        float aspectRange = maxAspect - minAspect;
+        float aspectOffset = screenAspect - minAspect;
 
         // Ratio is not clamped, and minRatio and maxRatio must give different aspects. With 4:3
         // and 16:9 limits, a 16:10 screen gives (1.6 - 1.333) / 0.444 = 0.6. That ratio yields
         // fieldOfView 0.69 and pixelHeight 768 with the defaults.
-        ratio = e / d;
+        ratio = aspectOffset / aspectRange;
 
         fieldOfView = Mathf.Lerp(minFOV, maxFOV, ratio);
         pixelHeight = (int)Mathf.Lerp(minPixelHeight, maxPixelHeight, ratio);
