@@ -58,30 +58,30 @@ public class InstanceGroup : MonoBehaviour
 	public Transform Spawn(GameObject prefab, Vector3 position, Quaternion rotation)
 	{
 		Transform instance;
-		GameObject obj;
+		GameObject instanceObject;
 		Stack<GameObject> cache = GetCache (prefab);
 		if (cache.Count > 0)
 		{
-			obj = cache.Pop ();
-			instance = obj.transform;
+			instanceObject = cache.Pop ();
+			instance = instanceObject.transform;
 			instance.position = position;
 			instance.rotation = rotation;
-			obj.SetActive (true);
+			instanceObject.SetActive (true);
 		}
 		else
 		{
 			// When the pool is empty a new object is created unparented. It joins the pool when it
 			// is recycled.
-			obj = UnityEngine.Object.Instantiate(prefab, position, rotation) as GameObject;
-			instance = obj.transform;
+			instanceObject = UnityEngine.Object.Instantiate(prefab, position, rotation) as GameObject;
+			instance = instanceObject.transform;
 		}
 		
-		activeInstances.Add (obj);
+		activeInstances.Add (instanceObject);
 		// Keyed by instance ID so Recycle can find the prefab's pool.
-		activeCacheMap [obj.GetInstanceID ()] = prefab;
+		activeCacheMap [instanceObject.GetInstanceID ()] = prefab;
 		
 		// Start is sent again so a reused object repeats its setup.
-		obj.SendMessage ("Start",SendMessageOptions.DontRequireReceiver);
+		instanceObject.SendMessage ("Start",SendMessageOptions.DontRequireReceiver);
 
 		return instance;
 	}
