@@ -27,7 +27,7 @@ public abstract class SingeltonBehaviour<T> : MonoBehaviour where T : SingeltonB
                 {
                     Debug.LogWarning("No instance of " + typeof(T) + " found, one will be automatically instantiated.");
                     GameObject GO = new GameObject("Singelton " + typeof(T), typeof (T));
-                    privateInstance = GO.GetComponent<T>() as T;
+                    privateInstance = GO.GetComponent<T>();
                     if (privateInstance == null)
                  	    Debug.LogError("Something bad happened when trying to instantiate " +typeof (T));
                 }
