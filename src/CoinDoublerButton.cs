@@ -94,7 +94,6 @@ public class CoinDoublerButton : MonoBehaviour
 		DialogManager.Dismiss();
 		if(ok)
 		{
-			var controller = NGUITools.FindInParents<EventSummaryUIController>(gameObject);
 		}
 		else
 		{
