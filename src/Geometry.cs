@@ -12,25 +12,25 @@ public static class Geometry
 	/// </summary>
 	public static Vector3 CubicBezierPosition(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, float t)
     {
-        float intT = 1f - t;
+        float oneMinusT = 1f - t;
 
-        float oneParam = t * t;
-        float twoParam = intT * intT;
-        float threeParam = twoParam * intT; //(1-t)^3
-        float fourParam = oneParam * t;
+        float tSq = t * t;
+        float oneMinusTSq = oneMinusT * oneMinusT;
+        float oneMinusTCb = oneMinusTSq * oneMinusT; //(1-t)^3
+        float tCb = tSq * t;
 
-        Vector3 position = threeParam * p0;
+        Vector3 position = oneMinusTCb * p0;
 
-        position += 3f * twoParam * t * p1;
-        position += 3f * intT * oneParam * p2;
-        position += fourParam * p3;
+        position += 3f * oneMinusTSq * t * p1;
+        position += 3f * oneMinusT * tSq * p2;
+        position += tCb * p3;
 
         return position;
     }
 
     public static Vector3 CubicBezierDirection(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, float t)
     {
-        float oneParam = t * t;
+        float tSq = t * t;
 
         var v1 = p0 * 3f;
         var v2 = p1 * 3f;
@@ -38,7 +38,7 @@ public static class Geometry
 
         // This is the expanded first derivative, normalized. If the derivative is zero, the result
         // is the zero vector.
-        return (3f * (p3 - v3 + v2 - p0) * oneParam + 2 * (v3 - v2 * 2 + v1) * t + v2 - v1).normalized;
+        return (3f * (p3 - v3 + v2 - p0) * tSq + 2 * (v3 - v2 * 2 + v1) * t + v2 - v1).normalized;
     }
     #endregion
 }
