@@ -115,7 +115,7 @@ public class DirectionalCurve : DirectionalLine
 			// without duplicates. w is the Bezier parameter used to blend rotation and scale.
 			List<Vector4> adaptivePoints = curves[i].GetAdaptivePointList(0.01f, 100f, subdivisionAngle);
 			foreach (Vector4 p in adaptivePoints)
-				newPoints.Add(new SimpleTransform((Vector3)p, parentRot * Quaternion.Lerp(controlPoints[i].rotation, controlPoints[i+1].rotation, p.w), Vector3.Lerp(controlPoints[i].scale, controlPoints[i+1].scale, p.w)));
+				newPoints.Add(new SimpleTransform(p, parentRot * Quaternion.Lerp(controlPoints[i].rotation, controlPoints[i+1].rotation, p.w), Vector3.Lerp(controlPoints[i].scale, controlPoints[i+1].scale, p.w)));
 		}
 		// The final control point is added once here, since no segment emits its own end.
 		SimpleTransform point = controlPoints.GetLast();

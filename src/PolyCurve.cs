@@ -50,7 +50,7 @@ public class PolyCurve : PolyLine
 			List<Vector4> subpoints = curve.GetAdaptivePointList(0.01f, 100, subdivisionAngle);
 
 			foreach(Vector4 pt in subpoints)
-				ppoints.Add((Vector3)pt);
+				ppoints.Add(pt);
 		}
 			
 		//Add the end point

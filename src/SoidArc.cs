@@ -39,7 +39,7 @@ public class SoidArc : TrackSurface
 
 		Vector3 direction = curve.Direction(ty);
 		Quaternion rotation = Quaternion.LookRotation(direction, GetUpVector(ty));
-		Vector3 offset = (rotation*(Vector3)GetArcNormal(tx)).normalized;
+		Vector3 offset = (rotation*GetArcNormal(tx)).normalized;
 
 		info.forward = parent.TransformDirection(direction);
 		info.up = parent.TransformDirection(offset);
@@ -97,7 +97,7 @@ public class SoidArc : TrackSurface
 		for(int i = 0; i <= curveSegments; ++i)
 		{
 			//Get the percentage of where we are along the spline
-			float t = ((float)i).PercentageOf(curveSegments);
+			float t = i.PercentageOf(curveSegments);
 
 			tube.Vertices.AddRange(RingVertices(t, this.GetSize, NormalDirection.Normal));
 
@@ -150,7 +150,7 @@ public class SoidArc : TrackSurface
 
 		for(int j = 0; j <= arcSegments; ++j)
 		{
-			Vector3 arcNormal = normalDirection.Apply(GetArcNormal(((float)j).PercentageOf(arcSegments)));
+			Vector3 arcNormal = normalDirection.Apply(GetArcNormal(j.PercentageOf(arcSegments)));
 
 			Vector3 offset = rotation*arcNormal;
 
@@ -200,8 +200,8 @@ public class SoidArc : TrackSurface
 
 		for(int j = 0; j < arcSegments+1; ++j)
 		{
-			Vector2 normal = GetArcNormal(((float)j).PercentageOf(arcSegments));
-			Vector3 offset = rotation*(Vector3)normal;
+			Vector2 normal = GetArcNormal(j.PercentageOf(arcSegments));
+			Vector3 offset = rotation*normal;
 			Vector3 vertexPosition = point + (offset*size);
 			// Maps the unit arc normal into a 0-1 UV square centred at 0.5, so a full circle fills
 			// the texture square.

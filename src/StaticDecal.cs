@@ -287,7 +287,7 @@ public class StaticDecal : MonoBehaviour {
 
             foreach(VertexData vert in vertexMap.Keys)
             {
-                if((System.Object)vdist == (System.Object)vert)
+                if(vdist == vert)
                 {
                     nidx = vertexMap[vert];
                     hasIndex = true;

@@ -36,7 +36,7 @@ public class SurfaceTunnel : TrackSurface {
 		// The arc normal is a 2D unit vector; after the frame rotation it serves as the surface
 		// "up" at that point of the ring.
 		var horizontal = GetArcNormal (tx);
-		var arcUp = (rot * ((Vector3)horizontal)).normalized;
+		var arcUp = (rot * horizontal).normalized;
 
 		vectorTransform.forward = parent.TransformDirection (normal);
 		vectorTransform.up = parent.TransformDirection (arcUp);
@@ -186,7 +186,7 @@ public class SurfaceTunnel : TrackSurface {
 		for (int i = 0; i < arcSegments + 1; i++) 
 		{
 			var n = GetArcNormal(i.PercentageOf(arcSegments));
-			var arcNormal = rot * ((Vector3)n);
+			var arcNormal = rot * n;
 			var v = position + (arcNormal * radius);
 			// Maps the unit circle into the 0..1 UV square centred at 0.5. For example n = (0, -1)
 			// gives uv (0.5, 0).
