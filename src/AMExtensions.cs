@@ -177,8 +177,8 @@ public static class AMExtensions {
 	public static void ToggleAllRenderers(this GameObject gameObject, bool enabled, SearchMode searchMode = SearchMode.Shallow)
 	{
 		var renderersFound = gameObject.transform.FindComponents<Renderer> (searchMode);
-		foreach (Renderer containerObject in renderersFound) {
-			containerObject.enabled = enabled;
+		foreach (Renderer renderer in renderersFound) {
+			renderer.enabled = enabled;
 		}
 	}
 
@@ -259,8 +259,8 @@ public static class AMExtensions {
 		
 		// True only when every bit of value is set. Example: variable 0b0110 with value 0b0100
 		// gives true, and with 0b0101 gives false.
-		var num = Convert.ToUInt64(value); 
-		return ((Convert.ToUInt64(variable) & num) == num); 
+		var flagBits = Convert.ToUInt64(value); 
+		return ((Convert.ToUInt64(variable) & flagBits) == flagBits); 
 		
 	} 
 	
