@@ -276,18 +276,18 @@ public class StaticDecal : MonoBehaviour {
         int tcount = triangles.Count;
         int nidx;
         bool hasIndex;
-        VertexData vdist;
+        VertexData vertex;
 
         for(int i = 0; i < tcount; ++i)
         {
             hasIndex = false;
             nidx = triangles[i];
 
-            vdist = vertices[nidx];
+            vertex = vertices[nidx];
 
             foreach(VertexData vert in vertexMap.Keys)
             {
-                if(vdist == vert)
+                if(vertex == vert)
                 {
                     nidx = vertexMap[vert];
                     hasIndex = true;
@@ -298,20 +298,20 @@ public class StaticDecal : MonoBehaviour {
             if(!hasIndex)
             {
                 nidx = vertexBuffer.Count;
-                vertexBuffer.Add(vdist.xyz);
+                vertexBuffer.Add(vertex.xyz);
 
                 // Decal space spans -0.5 to 0.5, so adding 0.5 maps x and y straight into 0-1 UVs.
-                Vector2 uv = new Vector2(vdist.x + 0.5f, vdist.y + 0.5f);
+                Vector2 uv = new Vector2(vertex.x + 0.5f, vertex.y + 0.5f);
                 uvBuffer.Add(uv);
 
-                Vector3 normal = normals[vdist.index];
+                Vector3 normal = normals[vertex.index];
                 // Normals go from the source object's space through world space into decal space
                 // to match the vertex positions.
                 normal = meshTransform.TransformDirection(normal);
                 normal = tform.InverseTransformDirection(normal);
 
                 normalBuffer.Add(normal);
-                vertexMap.Add(vdist, nidx);
+                vertexMap.Add(vertex, nidx);
             }
 
             triangleBuffer.Add(nidx);

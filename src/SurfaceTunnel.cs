@@ -35,8 +35,8 @@ public class SurfaceTunnel : TrackSurface {
 		var rot = Quaternion.LookRotation (normal, GetUpVector (ty));
 		// The arc normal is a 2D unit vector; after the frame rotation it serves as the surface
 		// "up" at that point of the ring.
-		var horizontal = GetArcNormal (tx);
-		var arcUp = (rot * horizontal).normalized;
+		var arcNormal = GetArcNormal (tx);
+		var arcUp = (rot * arcNormal).normalized;
 
 		vectorTransform.forward = parent.TransformDirection (normal);
 		vectorTransform.up = parent.TransformDirection (arcUp);
